@@ -1,0 +1,9 @@
+namespace CyveTix
+{
+    public interface IActivityLifeCycle
+    {
+        void ViewDidLoad();
+
+        void ViewWillAppear();
+    }
+}

@@ -1,0 +1,11 @@
+namespace CyveTix
+{
+    public interface INavigationParameter
+    {
+        object Parameter { get; set; }
+
+        int Position { get; set; }
+
+        Plugin.Geolocator.Abstractions.Position currentUserPosition { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+namespace CyveTix.Interfaces
+{
+	public interface ILocationPermission
+	{
+		void HandleForLocationPermissionDenied(Action completionHandler);
+	}
+}

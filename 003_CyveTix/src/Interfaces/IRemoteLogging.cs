@@ -1,0 +1,7 @@
+namespace CyveTix.Interfaces
+{
+	public interface IRemoteLogging
+	{
+		void Log(string format);
+	}
+}

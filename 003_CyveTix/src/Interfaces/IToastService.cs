@@ -1,0 +1,9 @@
+namespace CyveTix.Interfaces
+{
+	public interface IToastService
+    {
+		void ShowToast(string msg);
+
+		void ShowToast(string msg, bool iscustom);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CyveTix.Interfaces
+{
+    public interface iBrowserOpen
+    {
+        void OpenBrowser(String address);
+    }
+}
