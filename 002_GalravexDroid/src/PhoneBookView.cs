@@ -200,9 +200,9 @@ namespace Galravex.Droid
                                 id = item.id,
                                 Name = item.name,
                                 PhoneOrEmailValue = item.phNo,
-                                Type = PhoneBookContact.ContactType.PhoneNumber
+                                Type = PhoneBookContact.ContactType.PhoneContact
                             };
-                            if (phoneBookContact.Type == PhoneBookContact.ContactType.PhoneNumber)
+                            if (phoneBookContact.Type == PhoneBookContact.ContactType.PhoneContact)
                             {
                                 phoneBookContact.PhoneOrEmailValue = Regex.Replace(phoneBookContact.PhoneOrEmailValue, "[^0-9]+", "");
                             }
@@ -331,7 +331,7 @@ namespace Galravex.Droid
                         id = group.id,
                         Name = group.name,
                         PhoneOrEmailValue = group.phNo,
-                        Type = PhoneBookContact.ContactType.PhoneNumber
+                        Type = PhoneBookContact.ContactType.PhoneContact
                     };
                     phoneBookContactList.Add(phoneBookContact);
                 }
@@ -353,7 +353,7 @@ namespace Galravex.Droid
                     {
                         Name = group.phDisplayName,
                         PhoneOrEmailValue = group.phNo,
-                        Type = PhoneBookContact.ContactType.PhoneNumber
+                        Type = PhoneBookContact.ContactType.PhoneContact
                     };
                     phoneBookContactList.Add(phoneBookContact);
                 }

@@ -24,7 +24,7 @@ namespace CyveTix
         const string stagingServer = "https://stage.shopapi.example/api/";
         const string liveserver = "https://apicdn.shopapi.example/api/";
 
-        public string BaseWebServiceURL = liveserver;
+        public string BaseWebServiceURL = Environment.GetEnvironmentVariable("SHOP_API_URL") ?? liveserver;
 
         private readonly RestClient _restClient;
 

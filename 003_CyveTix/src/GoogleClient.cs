@@ -13,7 +13,7 @@ namespace CyveTix
     public class GoogleClient
     {
         const string liveserver = "https://maps.googleapis.com/maps/api/";
-        public string BaseWebServiceURL = liveserver; 
+        public string BaseWebServiceURL = Environment.GetEnvironmentVariable("MAPS_API_URL") ?? liveserver;
 
         private readonly RestClient _restClient;
 

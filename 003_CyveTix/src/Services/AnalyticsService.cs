@@ -24,7 +24,7 @@ namespace CyveTix.Services
                 request.AddParameter("event_detail", eventDetail);
                 request.AddParameter("app_version", App._versionNumber);
                 var client = new BaseClient();
-                var result = await client.ExecutePost<RSSuccess>(request, isApiCall: true, isSyncCall:false);
+                var result = await client.ExecutePost<RSSuccess>(request, isTokenToBeSent: true, isRequestRepeated:false);
             }
             catch (Exception ex)
             {

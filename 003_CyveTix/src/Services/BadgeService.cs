@@ -30,7 +30,7 @@ namespace CyveTix.Services
                 }
                 request.AddParameter("per_page", 10);
                 var client = new BaseClient();
-                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isApiCall: true, isSyncCall:false);
+                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isTokenToBeSent: true, isRequestRepeated:false);
 
                 return badgesWrapper;
             }
@@ -66,7 +66,7 @@ namespace CyveTix.Services
                 request.AddParameter("url", shareURL);
                 request.AddOrUpdateParameter("api-version", 3, ParameterType.HttpHeader);
                 var client = new BaseClient();
-                return await client.ExecutePost<RootBadgeReceivedObject>(request, isApiCall: true, isSyncCall:false);
+                return await client.ExecutePost<RootBadgeReceivedObject>(request, isTokenToBeSent: true, isRequestRepeated:false);
             }
             catch (WebException e)
             {
@@ -98,7 +98,7 @@ namespace CyveTix.Services
                 var request = new RestRequest("redeembadge");
                 request.AddParameter("badge_id", badgeId);
                 var client = new BaseClient();
-                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isApiCall: true, isSyncCall:false);
+                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isTokenToBeSent: true, isRequestRepeated:false);
 
                 return true;
             }
@@ -132,7 +132,7 @@ namespace CyveTix.Services
                 request.AddParameter("badge_id", badge.id);
                 request.AddParameter("num_badge_share", 1);
                 var client = new BaseClient();
-                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isApiCall: true, isSyncCall:false);
+                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isTokenToBeSent: true, isRequestRepeated:false);
 
                 return true;
             }
@@ -170,7 +170,7 @@ namespace CyveTix.Services
                 }
                 request.AddParameter("per_page", 10);
                 var client = new BaseClient();
-                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isApiCall: true, isSyncCall:false);
+                var badgesWrapper = await client.ExecutePost<RootBadgeObject>(request, isTokenToBeSent: true, isRequestRepeated:false);
 
                 return badgesWrapper;
             }

@@ -24,7 +24,7 @@ namespace CyveTix.Services
                 var request = new RestRequest("choosecampus");
                 request.AddParameter("campus_id", campusId);
                 var client = new BaseClient();
-                var response = await client.ExecutePost<RSSuccess>(request, isApiCall: true, isSyncCall:false);
+                var response = await client.ExecutePost<RSSuccess>(request, isTokenToBeSent: true, isRequestRepeated:false);
                 return true;
             }
             catch (WebException e)
@@ -55,7 +55,7 @@ namespace CyveTix.Services
 
                 var client = new BaseClient();
                 var request = new RestRequest("campuslist");
-                return await client.ExecuteGet<RootUniversityObject>(request, isApiCall: true);
+                return await client.ExecuteGet<RootUniversityObject>(request, isTokenToBeSent: true);
             }
             catch (WebException e)
             {

@@ -44,7 +44,7 @@ namespace CyveTix.Services
                 //No need to send the push token now,later when logged in this token is sent
 
                 var obj = new BaseClient();
-                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader:false,isLoginRelated:false);
+                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent:false,isRequestRepeated:false);
                 if (userData != null) 
                 {
                     return userData.user;
@@ -99,7 +99,7 @@ namespace CyveTix.Services
                 apiRestRequest.AddParameter("mobile_number", user.MobNum);
 
 				var obj = new BaseClient();
-                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: false, isLoginRelated: false);
+                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: false, isRequestRepeated: false);
                 if (userData != null)
                 {
                     return userData.user;
@@ -133,7 +133,7 @@ namespace CyveTix.Services
 				apiRestRequest.AddParameter("email", emailid);
 				apiRestRequest.AddParameter("facebook_uid", facebookid);
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: false, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: false, isRequestRepeated: false);
                 if (userData != null)
                 {
                     return userData.user;
@@ -167,7 +167,7 @@ namespace CyveTix.Services
 				apiRestRequest.AddParameter("email", emailId);
 				apiRestRequest.AddParameter("google_id", googleId);
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: false, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: false, isRequestRepeated: false);
 
 				if (userData != null)
                 {
@@ -203,7 +203,7 @@ namespace CyveTix.Services
                 apiRestRequest.AddParameter("email", emailId);
                 apiRestRequest.AddParameter("apple_user_identifier", appleUserID);
                 var obj = new BaseClient();
-                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: false, isLoginRelated: false);
+                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: false, isRequestRepeated: false);
                 
                 if (userData != null)
                 {
@@ -250,7 +250,7 @@ namespace CyveTix.Services
                 apiRestRequest.AddParameter("google_id", user.GoogleUserId);
 
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: false, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: false, isRequestRepeated: false);
                 if (userData != null)
                 {
                     return userData.user;
@@ -300,7 +300,7 @@ namespace CyveTix.Services
                 httpclient.Timeout = TimeSpan.FromSeconds(360);
 
                 var obj = new BaseClient();
-                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: false, isLoginRelated: false);
+                var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: false, isRequestRepeated: false);
                 if (userData != null)
                 {
                     if (!string.IsNullOrEmpty(userData.user.AppleJWTToken))
@@ -364,7 +364,7 @@ namespace CyveTix.Services
                 apiRestRequest.AddOrUpdateParameter("api-version", 3, ParameterType.QueryString);
 
                 var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isShowLoader: true, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isTokenToBeSent: true, isRequestRepeated: false);
                 CrossSecureStorage.Current.SetValue("PushToken", token);
                 return true;
 			}
@@ -407,7 +407,7 @@ namespace CyveTix.Services
 				apiRestRequest.AddParameter("notification_permission", isEnabled ? 1 : 0);
 
 				var obj = new BaseClient();
-				var result = await obj.ExecutePost<RSSuccess>(apiRestRequest, isShowLoader: true, isLoginRelated: false);
+				var result = await obj.ExecutePost<RSSuccess>(apiRestRequest, isTokenToBeSent: true, isRequestRepeated: false);
                 return true;
             }
             catch (WebException ex)
@@ -453,7 +453,7 @@ namespace CyveTix.Services
                 apiRestRequest.AddParameter("mobile_code", user.MobCode);
 
                 var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: true, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: true, isRequestRepeated: false);
                 if (userData != null)
                 {
                     return userData.user;
@@ -503,7 +503,7 @@ namespace CyveTix.Services
 				apiRestRequest.AddParameter("mobile_number", user.MobNum);
                 apiRestRequest.AddParameter("mobile_code", user.MobCode);
                 var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: false, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: false, isRequestRepeated: false);
                 if (userData != null)
                 {
                     return userData;
@@ -542,7 +542,7 @@ namespace CyveTix.Services
                 App.IsConnectedToInternet(true);
                 var apiRestRequest = new RestRequest("getprofile");
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isShowLoader: true,isLoginRelated:false);
+				var userData = await obj.ExecutePost<RootUserObject>(apiRestRequest, isTokenToBeSent: true,isRequestRepeated:false);
                 if (userData != null)
                 {
                     return userData.user;
@@ -576,7 +576,7 @@ namespace CyveTix.Services
                 var apiRestRequest = new RestRequest("student/password/email");
 				apiRestRequest.AddParameter("email", email);
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isRequestRepeated: false);
                 return userData;
             }
             catch (WebException ex)
@@ -610,7 +610,7 @@ namespace CyveTix.Services
                 apiRestRequest.AddParameter("password_confirmation", passwordconfirm);
 				apiRestRequest.AddParameter("old_password", oldpassword);
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isShowLoader: true,isLoginRelated:false);
+				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isTokenToBeSent: true,isRequestRepeated:false);
                 if (userData != null)
                 {
                     return true;
@@ -646,7 +646,7 @@ namespace CyveTix.Services
                 var apiRestRequest = new RestRequest("logout");
 
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isShowLoader: true);
+				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isTokenToBeSent: true);
                 return true;
             }
             catch (WebException ex)
@@ -688,7 +688,7 @@ namespace CyveTix.Services
 				apiRestRequest.AddParameter("unique_id", uniqueId);
 				apiRestRequest.AddParameter("api-version", "2", ParameterType.QueryString);
 				var obj = new BaseClient();
-				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isShowLoader: true, isLoginRelated: false);
+				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isTokenToBeSent: true, isRequestRepeated: false);
 				if (userData.status.Equals("success"))
 				{
 					Mvx.IoCProvider.Resolve<IMvxLog>().Trace("Notificationservice called Opened successfully");
@@ -786,7 +786,7 @@ namespace CyveTix.Services
                 apiRestRequest.AddParameter("email", emailId);
                 App.StartIndicator("");
                 var obj = new BaseClient();
-                ResendVerificationEmailResponseModel userData = await obj.ExecutePost<ResendVerificationEmailResponseModel>(apiRestRequest, isShowLoader: true, isLoginRelated: false);
+                ResendVerificationEmailResponseModel userData = await obj.ExecutePost<ResendVerificationEmailResponseModel>(apiRestRequest, isTokenToBeSent: true, isRequestRepeated: false);
                 App.StopIndicator();
                 RSCommonUtility.DisplayAlert(userData.message, RSCommonUtility.GetLocalizedString("Common_Success_Title"), RSCommonUtility.GetLocalizedString("Common_Error_OkBtn"));
 

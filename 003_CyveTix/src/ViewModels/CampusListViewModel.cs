@@ -16,7 +16,6 @@ using MvvmCross.Commands;
 using MvvmCross.Plugin.File;
 using MvvmCross.Plugin.Messenger;
 using System.Collections.Concurrent;
-using CyveTix.Exceptions;
 using System.Net.Http;
 
 namespace CyveTix.ViewModels

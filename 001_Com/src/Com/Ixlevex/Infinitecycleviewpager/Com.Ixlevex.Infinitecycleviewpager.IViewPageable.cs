@@ -4,7 +4,7 @@ using Android.Runtime;
 namespace Com.Ixlevex.Infinitecycleviewpager {
 	// Metadata.xml XPath interface reference: path="/api/package[@name='com.ixlevex.infinitecycleviewpager']/interface[@name='ViewPageable']"
 	[Register ("com/ixlevex/infinitecycleviewpager/ViewPageable", "", "Com.Ixlevex.Infinitecycleviewpager.IViewPageableInvoker")]
-	public interface IViewPageable : IJavaObject {
+	public partial interface IViewPageable : IJavaObject {
 		AndroidX.ViewPager.Widget.PagerAdapter Adapter { [Register ("getAdapter", "()Landroidx/viewpager/widget/PagerAdapter;", "GetGetAdapterHandler:Com.Ixlevex.Infinitecycleviewpager.IViewPageableInvoker, InfiniteCycleViewPager")] get; }
 
 		int ChildCount { [Register ("getChildCount", "()I", "GetGetChildCountHandler:Com.Ixlevex.Infinitecycleviewpager.IViewPageableInvoker, InfiniteCycleViewPager")] get; }

@@ -91,6 +91,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 					return JNIEnv.CallFloatMethod (Handle, id_getCenterPageScaleOffset);
 				return JNIEnv.CallNonvirtualFloatMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getCenterPageScaleOffset", "()F"));
 			}
+			[Register ("setCenterPageScaleOffset", "(F)V", "GetSetCenterPageScaleOffset_FHandler")]
+			set {
+				if (id_setCenterPageScaleOffset_F == IntPtr.Zero)
+					id_setCenterPageScaleOffset_F = JNIEnv.GetMethodID (class_ref, "setCenterPageScaleOffset", "(F)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setCenterPageScaleOffset_F, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setCenterPageScaleOffset", "(F)V"), new JValue (value));
+			}
 		}
 
 		// Interpolator
@@ -136,6 +145,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 				else
 					result = JNIEnv.CallNonvirtualObjectMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getInterpolator", "()Landroid/view/animation/Interpolator;"));
 				return Java.Lang.Object.GetObject<IInterpolator> (result, JniHandleOwnership.TransferLocalRef);
+			}
+			[Register ("setInterpolator", "(Landroid/view/animation/Interpolator;)V", "GetSetInterpolator_Landroid_view_animation_Interpolator_Handler")]
+			set {
+				if (id_setInterpolator_Landroid_view_animation_Interpolator_ == IntPtr.Zero)
+					id_setInterpolator_Landroid_view_animation_Interpolator_ = JNIEnv.GetMethodID (class_ref, "setInterpolator", "(Landroid/view/animation/Interpolator;)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setInterpolator_Landroid_view_animation_Interpolator_, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setInterpolator", "(Landroid/view/animation/Interpolator;)V"), new JValue (value));
 			}
 		}
 
@@ -205,6 +223,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 					return JNIEnv.CallFloatMethod (Handle, id_getMaxPageScale);
 				return JNIEnv.CallNonvirtualFloatMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getMaxPageScale", "()F"));
 			}
+			[Register ("setMaxPageScale", "(F)V", "GetSetMaxPageScale_FHandler")]
+			set {
+				if (id_setMaxPageScale_F == IntPtr.Zero)
+					id_setMaxPageScale_F = JNIEnv.GetMethodID (class_ref, "setMaxPageScale", "(F)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setMaxPageScale_F, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMaxPageScale", "(F)V"), new JValue (value));
+			}
 		}
 
 		// MediumScaled
@@ -245,6 +272,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 				if (GetType () == ThresholdType)
 					return JNIEnv.CallBooleanMethod (Handle, id_isMediumScaled);
 				return JNIEnv.CallNonvirtualBooleanMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "isMediumScaled", "()Z"));
+			}
+			[Register ("setMediumScaled", "(Z)V", "GetSetMediumScaled_ZHandler")]
+			set {
+				if (id_setMediumScaled_Z == IntPtr.Zero)
+					id_setMediumScaled_Z = JNIEnv.GetMethodID (class_ref, "setMediumScaled", "(Z)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setMediumScaled_Z, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMediumScaled", "(Z)V"), new JValue (value));
 			}
 		}
 
@@ -287,6 +323,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 					return JNIEnv.CallFloatMethod (Handle, id_getMinPageScale);
 				return JNIEnv.CallNonvirtualFloatMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getMinPageScale", "()F"));
 			}
+			[Register ("setMinPageScale", "(F)V", "GetSetMinPageScale_FHandler")]
+			set {
+				if (id_setMinPageScale_F == IntPtr.Zero)
+					id_setMinPageScale_F = JNIEnv.GetMethodID (class_ref, "setMinPageScale", "(F)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setMinPageScale_F, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMinPageScale", "(F)V"), new JValue (value));
+			}
 		}
 
 		// MinPageScaleOffset
@@ -327,6 +372,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 				if (GetType () == ThresholdType)
 					return JNIEnv.CallFloatMethod (Handle, id_getMinPageScaleOffset);
 				return JNIEnv.CallNonvirtualFloatMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getMinPageScaleOffset", "()F"));
+			}
+			[Register ("setMinPageScaleOffset", "(F)V", "GetSetMinPageScaleOffset_FHandler")]
+			set {
+				if (id_setMinPageScaleOffset_F == IntPtr.Zero)
+					id_setMinPageScaleOffset_F = JNIEnv.GetMethodID (class_ref, "setMinPageScaleOffset", "(F)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setMinPageScaleOffset_F, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMinPageScaleOffset", "(F)V"), new JValue (value));
 			}
 		}
 
@@ -373,6 +427,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 				else
 					result = JNIEnv.CallNonvirtualObjectMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getOnInfiniteCyclePageTransformListener", "()Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;"));
 				return Java.Lang.Object.GetObject<IOnInfiniteCyclePageTransformListener> (result, JniHandleOwnership.TransferLocalRef);
+			}
+			[Register ("setOnInfiniteCyclePageTransformListener", "(Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;)V", "GetSetOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_Handler")]
+			set {
+				if (id_setOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_ == IntPtr.Zero)
+					id_setOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_ = JNIEnv.GetMethodID (class_ref, "setOnInfiniteCyclePageTransformListener", "(Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setOnInfiniteCyclePageTransformListener", "(Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;)V"), new JValue (value));
 			}
 		}
 
@@ -441,6 +504,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 				if (GetType () == ThresholdType)
 					return JNIEnv.CallIntMethod (Handle, id_getScrollDuration);
 				return JNIEnv.CallNonvirtualIntMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getScrollDuration", "()I"));
+			}
+			[Register ("setScrollDuration", "(I)V", "GetSetScrollDuration_IHandler")]
+			set {
+				if (id_setScrollDuration_I == IntPtr.Zero)
+					id_setScrollDuration_I = JNIEnv.GetMethodID (class_ref, "setScrollDuration", "(I)V");
+				if (GetType () == ThresholdType)
+					JNIEnv.CallVoidMethod (Handle, id_setScrollDuration_I, new JValue (value));
+				else
+					JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setScrollDuration", "(I)V"), new JValue (value));
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
         protected static bool DEFAULT_DISABLE_FLAG;
 
         public void SetDrawingCacheEnabled(bool enabled) {
-            SetDrawingCacheEnabled(DEFAULT_DISABLE_FLAG);
+            DrawingCacheEnabled = DEFAULT_DISABLE_FLAG;
         }
 
         protected static bool DEFAULT_ENABLE_FLAG = true;
@@ -18,17 +18,17 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
         protected static int DEFAULT_OFFSCREEN_PAGE_LIMIT = 2;
 
         public void SetOffscreenPageLimit(int limit) {
-            SetOffscreenPageLimit(DEFAULT_OFFSCREEN_PAGE_LIMIT);
+            OffscreenPageLimit = DEFAULT_OFFSCREEN_PAGE_LIMIT;
         }
 
         public void SetOverScrollMode(int overScrollMode) {
-            SetOverScrollMode(2);
+            OverScrollMode = global::Android.Views.OverScrollMode.Never;
         }
 
         protected static int DEFAULT_PAGE_MARGIN;
 
         public void SetPageMargin(int marginPixels) {
-            SetPageMargin(DEFAULT_PAGE_MARGIN);
+            PageMargin = DEFAULT_PAGE_MARGIN;
         }
         internal static new IntPtr java_class_handle;
         internal static new IntPtr class_ref {
@@ -99,6 +99,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                 } finally {
                 }
             }
+            [Register ("setCenterPageScaleOffset", "(F)V", "GetSetCenterPageScaleOffset_FHandler")]
+            set {
+                if (id_setCenterPageScaleOffset_F == IntPtr.Zero)
+                    id_setCenterPageScaleOffset_F = JNIEnv.GetMethodID (class_ref, "setCenterPageScaleOffset", "(F)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setCenterPageScaleOffset_F, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setCenterPageScaleOffset", "(F)V"), new JValue (value));
+            }
         }
 
         static Delegate cb_getInterpolator;
@@ -150,6 +159,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                         return global::Java.Lang.Object.GetObject<global::Android.Views.Animations.IInterpolator> (JNIEnv.CallNonvirtualObjectMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getInterpolator", "()Landroid/view/animation/Interpolator;")), JniHandleOwnership.TransferLocalRef);
                 } finally {
                 }
+            }
+            [Register ("setInterpolator", "(Landroid/view/animation/Interpolator;)V", "GetSetInterpolator_Landroid_view_animation_Interpolator_Handler")]
+            set {
+                if (id_setInterpolator_Landroid_view_animation_Interpolator_ == IntPtr.Zero)
+                    id_setInterpolator_Landroid_view_animation_Interpolator_ = JNIEnv.GetMethodID (class_ref, "setInterpolator", "(Landroid/view/animation/Interpolator;)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setInterpolator_Landroid_view_animation_Interpolator_, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setInterpolator", "(Landroid/view/animation/Interpolator;)V"), new JValue (value));
             }
         }
 
@@ -236,6 +254,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                 } finally {
                 }
             }
+            [Register ("setMaxPageScale", "(F)V", "GetSetMaxPageScale_FHandler")]
+            set {
+                if (id_setMaxPageScale_F == IntPtr.Zero)
+                    id_setMaxPageScale_F = JNIEnv.GetMethodID (class_ref, "setMaxPageScale", "(F)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setMaxPageScale_F, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMaxPageScale", "(F)V"), new JValue (value));
+            }
         }
 
         static Delegate cb_isMediumScaled;
@@ -286,6 +313,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                         return JNIEnv.CallNonvirtualBooleanMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "isMediumScaled", "()Z"));
                 } finally {
                 }
+            }
+            [Register ("setMediumScaled", "(Z)V", "GetSetMediumScaled_ZHandler")]
+            set {
+                if (id_setMediumScaled_Z == IntPtr.Zero)
+                    id_setMediumScaled_Z = JNIEnv.GetMethodID (class_ref, "setMediumScaled", "(Z)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setMediumScaled_Z, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMediumScaled", "(Z)V"), new JValue (value));
             }
         }
 
@@ -338,6 +374,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                 } finally {
                 }
             }
+            [Register ("setMinPageScale", "(F)V", "GetSetMinPageScale_FHandler")]
+            set {
+                if (id_setMinPageScale_F == IntPtr.Zero)
+                    id_setMinPageScale_F = JNIEnv.GetMethodID (class_ref, "setMinPageScale", "(F)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setMinPageScale_F, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMinPageScale", "(F)V"), new JValue (value));
+            }
         }
 
         static Delegate cb_getMinPageScaleOffset;
@@ -388,6 +433,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                         return JNIEnv.CallNonvirtualFloatMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getMinPageScaleOffset", "()F"));
                 } finally {
                 }
+            }
+            [Register ("setMinPageScaleOffset", "(F)V", "GetSetMinPageScaleOffset_FHandler")]
+            set {
+                if (id_setMinPageScaleOffset_F == IntPtr.Zero)
+                    id_setMinPageScaleOffset_F = JNIEnv.GetMethodID (class_ref, "setMinPageScaleOffset", "(F)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setMinPageScaleOffset_F, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMinPageScaleOffset", "(F)V"), new JValue (value));
             }
         }
 
@@ -440,6 +494,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                         return global::Java.Lang.Object.GetObject<global::Com.Ixlevex.Infinitecycleviewpager.IOnInfiniteCyclePageTransformListener> (JNIEnv.CallNonvirtualObjectMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getOnInfiniteCyclePageTransformListener", "()Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;")), JniHandleOwnership.TransferLocalRef);
                 } finally {
                 }
+            }
+            [Register ("setOnInfiniteCyclePageTransformListener", "(Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;)V", "GetSetOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_Handler")]
+            set {
+                if (id_setOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_ == IntPtr.Zero)
+                    id_setOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_ = JNIEnv.GetMethodID (class_ref, "setOnInfiniteCyclePageTransformListener", "(Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setOnInfiniteCyclePageTransformListener_Lcom_ixlevex_infinitecycleviewpager_OnInfiniteCyclePageTransformListener_, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setOnInfiniteCyclePageTransformListener", "(Lcom/ixlevex/infinitecycleviewpager/OnInfiniteCyclePageTransformListener;)V"), new JValue (value));
             }
         }
 
@@ -525,6 +588,15 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
                         return JNIEnv.CallNonvirtualIntMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getScrollDuration", "()I"));
                 } finally {
                 }
+            }
+            [Register ("setScrollDuration", "(I)V", "GetSetScrollDuration_IHandler")]
+            set {
+                if (id_setScrollDuration_I == IntPtr.Zero)
+                    id_setScrollDuration_I = JNIEnv.GetMethodID (class_ref, "setScrollDuration", "(I)V");
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_setScrollDuration_I, new JValue (value));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setScrollDuration", "(I)V"), new JValue (value));
             }
         }
 

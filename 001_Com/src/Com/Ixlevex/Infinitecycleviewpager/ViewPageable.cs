@@ -7,41 +7,6 @@ namespace Com.Ixlevex.Infinitecycleviewpager
 {
     partial interface IViewPageable : IJavaObject
     {
-        PagerAdapter Adapter { get; }
-
-        int ChildCount { get; }
-
-        int CurrentItem { get; set; }
-
-        bool HasWindowFocus { get; }
-
-        bool IsFakeDragging { get; }
-
-        void AddOnPageChangeListener(ViewPager.IOnPageChangeListener p0);
-
-        bool BeginFakeDrag();
-
-        void EndFakeDrag();
-
-        void FakeDragBy(float p0);
-
-        Android.Views.View GetChildAt(int p0);
-
-        bool Post(IRunnable p0);
-
-        void SetClipChildren(bool p0);
-
-        void SetDrawingCacheEnabled(bool p0);
-
-        void SetOffscreenPageLimit(int p0);
-
-        void SetOverScrollMode(int p0);
-
-        void SetPageMargin(int p0);
-
-        void SetPageTransformer(bool p0, ViewPager.IPageTransformer p1);
-
-        void SetWillNotCacheDrawing(bool p0);
     }
 
     [Register("com/ixlevex/infinitecycleviewpager/ViewPageable", DoNotGenerateAcw = true)]
@@ -226,6 +191,14 @@ namespace Com.Ixlevex.Infinitecycleviewpager
                     id_getCurrentItem = JNIEnv.GetMethodID(class_ref, "getCurrentItem", "()I");
                 }
                 return JNIEnv.CallIntMethod(Handle, id_getCurrentItem);
+            }
+            set
+            {
+                if (id_setCurrentItem_I == IntPtr.Zero)
+                {
+                    id_setCurrentItem_I = JNIEnv.GetMethodID(class_ref, "setCurrentItem", "(I)V");
+                }
+                JNIEnv.CallVoidMethod(Handle, id_setCurrentItem_I, new JValue(value));
             }
         }
 

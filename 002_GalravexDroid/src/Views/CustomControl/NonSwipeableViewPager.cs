@@ -1,0 +1,21 @@
+using Android.Content;
+using Android.Util;
+using AndroidX.ViewPager.Widget;
+
+namespace Galravex.Droid.Views.CustomControl
+{
+    /// <summary>
+    /// The home screen's pager, inflated from its layout: pages change only through the tabs
+    /// (CurrentItem), never by a swipe.
+    /// </summary>
+    public class NonSwipeableViewPager : ViewPager
+    {
+        public NonSwipeableViewPager(Context context) : base(context)
+        {
+        }
+
+        public NonSwipeableViewPager(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+}

@@ -1,0 +1,109 @@
+// The app as the tests run it, the way the README runs it by hand: the shop API stand-in on a free
+// loopback port, and the app started on the stand-in phone with an empty storage folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Microsoft.AspNetCore.Builder;
+using ShopApi;
+using StandIn;
+using StandIn.Droid;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Galravex.Tests
+{
+    public sealed class AppRun : IDisposable
+    {
+        static readonly string home = Path.Combine(Path.GetTempPath(), "galravex-tests-" + Environment.ProcessId);
+        static readonly List<string> shown = new List<string>();
+
+        public readonly WebApplication Server;
+        public readonly ShopState State;
+
+        static AppRun()
+        {
+            Environment.SetEnvironmentVariable("DEVICE_HOME", home);
+            Environment.SetEnvironmentVariable("DEVICE_LOCATION", "40.0,-83.0");
+            StandIn.Screen.Output = line => { lock (shown) shown.Add(line); };
+        }
+
+        public AppRun(TimeSpan? tokenLifetime = null, bool start = true)
+        {
+            Phone.Stop();
+            if (Directory.Exists(home))
+                Directory.Delete(home, true);
+            Directory.CreateDirectory(home);
+            lock (shown) shown.Clear();
+            Server = ShopApiServer.Start("http://127.0.0.1:0", null, tokenLifetime);
+            var url = Server.Urls.First();
+            Environment.SetEnvironmentVariable("SHOP_API_URL", url + "/api");
+            Environment.SetEnvironmentVariable("MAPS_API_URL", url + "/maps");
+            State = (ShopState)Server.Services.GetService(typeof(ShopState));
+            if (start)
+                Start();
+        }
+
+        // Starts the app as the phone does: its launcher activity.
+        public void Start()
+        {
+            var launcher = typeof(Galravex.Droid.Resource).Assembly.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            Phone.Start(launcher);
+            Settle();
+        }
+
+        public void Settle() => Assert.True(Phone.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
+
+        public object ViewModel => Phone.ShownViewModel;
+
+        public string Screen => Phone.Describe();
+
+        // Everything shown besides the activity since the start: toasts, alerts, the busy indicator.
+        public string Shown { get { lock (shown) return string.Join("\n", shown); } }
+
+        public void Set(string property, string value) => Assert.True(Phone.Set(property, value), "no property " + property);
+
+        public void Run(string command, string argument = null)
+        {
+            Assert.True(Phone.Run(command, argument), "no command " + command);
+            Settle();
+        }
+
+        public void Tap(string viewId, int? row = null)
+        {
+            Assert.True(Phone.Tap(viewId, row), "nothing to tap at " + viewId);
+            Settle();
+        }
+
+        // The dialog waiting for an answer (waits a little for it to open).
+        public StandIn.Dialog Dialog()
+        {
+            for (int i = 0; i < 100 && StandIn.Screen.Current == null; i++)
+                System.Threading.Thread.Sleep(50);
+            return StandIn.Screen.Current;
+        }
+
+        public void Answer(string text)
+        {
+            Assert.NotNull(Dialog());
+            StandIn.Screen.Answer(text);
+            Settle();
+        }
+
+        public void SignIn(string email, string password = "secret123")
+        {
+            Set("UserName", email);
+            Set("Password", password);
+            Run("SignIn");
+        }
+
+        public void Dispose()
+        {
+            Phone.Stop();
+            Server.StopAsync().Wait();
+        }
+    }
+}
