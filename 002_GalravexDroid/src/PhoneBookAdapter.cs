@@ -17,12 +17,10 @@ namespace Galravex.Droid
     /// </summary>
     public class PhoneBookAdapter : MvxRecyclerAdapter
     {
-        protected readonly PhoneBookViewModel _viewModel;
         public IList<PhoneBookContact> _contacts;
 
         public PhoneBookAdapter(IMvxAndroidBindingContext bindingContext, PhoneBookViewModel viewModel) : base(bindingContext)
         {
-            _viewModel = viewModel;
         }
 
         IList<PhoneBookContact> Rows => _contacts ?? ItemsSource as IList<PhoneBookContact>;
