@@ -1,11 +1,43 @@
-// Jobs of issue 6: the start, signing in and signing up.
+// Jobs of issue 6: the start, signing in and signing up, forgotten password, Google, Facebook and Apple sign-in.
+using System;
+using System.Linq;
+using CyveTix.Model;
 using CyveTix.ViewModels;
+using StandIn.Droid;
 using Xunit;
 
 namespace Galravex.Tests
 {
     public class SignInTests
     {
+        // Runs an action on the view model shown, on the UI thread, as the platform's views do.
+        internal static void OnShown<T>(AppRun run, Action<T> action)
+        {
+            var vm = Assert.IsType<T>(run.ViewModel);
+            Phone.Invoke(() => action(vm));
+            run.Settle();
+        }
+
+        // The alert waiting, answered; its text is returned.
+        internal static string Alert(AppRun run, string answer = "ok")
+        {
+            var dialog = run.Dialog();
+            Assert.NotNull(dialog);
+            var text = dialog.Title + ": " + dialog.Message;
+            Answer(run, answer);
+            return text;
+        }
+
+        // Answers the dialog waiting; the answer reaches the app a moment later (off the UI thread).
+        internal static void Answer(AppRun run, string answer)
+        {
+            run.Answer(answer);
+            System.Threading.Thread.Sleep(200);
+            run.Settle();
+        }
+
+        internal static ShopApi.Member Member(AppRun run, string email) { lock (run.State) return run.State.ByEmail(email); }
+
         [Fact]
         public void StartsAtSignInThenAtHomeOnceSignedIn()
         {
@@ -17,6 +49,174 @@ namespace Galravex.Tests
                 StandIn.Droid.Phone.Stop();
                 run.Start();
                 Assert.Contains("HomeView", run.Screen);
+            }
+        }
+
+        [Fact]
+        public void SignInGoesWhereTheAccountNeeds()
+        {
+            using (var run = new AppRun())
+            {
+                run.SignIn("nina@example.edu");
+                Assert.IsType<CampusListViewModel>(run.ViewModel);
+            }
+            using (var run = new AppRun())
+            {
+                Member(run, "bob@example.edu").acceptPrivacyPolicy = false;
+                run.SignIn("bob@example.edu");
+                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+            }
+            using (var run = new AppRun())
+            {
+                Member(run, "bob@example.edu").mobNum = null;
+                Member(run, "bob@example.edu").acceptPrivacyPolicy = false;
+                run.SignIn("bob@example.edu");
+                Assert.Equal("bob@example.edu", Assert.IsType<UserDetailSetupViewModel>(run.ViewModel).User.Email);
+            }
+        }
+
+        [Fact]
+        public void SignInShowsTheValidatorsAndTheServersMessages()
+        {
+            using (var run = new AppRun())
+            {
+                run.SignIn("", "");
+                var empty = Alert(run);
+                Assert.Contains("Please enter your email address.", empty);
+                Assert.Contains("Please enter a password.", empty);
+                Assert.Null(run.Dialog());
+
+                run.SignIn("sam.example.edu");
+                Assert.Contains("Please enter a valid email address.", Alert(run));
+
+                run.SignIn("sam@example.edu", "wrong-one1");
+                Assert.Contains("These credentials do not match our records.", Alert(run));
+                Assert.IsType<LoginViewModel>(run.ViewModel);
+
+                run.SignIn("carol@example.edu");
+                Assert.Contains("Please verify your e-mail address carol@example.edu", Alert(run, "ok"));
+                Assert.Contains("A new verification link has been sent to carol@example.edu.", Alert(run));
+                Assert.Contains(run.State.Outbox, m => m.StartsWith("[mail to carol@example.edu] Verify"));
+            }
+        }
+
+        [Fact]
+        public void SignUpRegistersAndGoesOnAsANewMember()
+        {
+            using (var run = new AppRun())
+            {
+                run.Run("SignUp");
+                Assert.IsType<RegistrationViewModel>(run.ViewModel);
+                run.Set("Name", "Ann Lee");
+                run.Set("Email", "ann@example.edu");
+                run.Set("Password", "abcd1234");
+                run.Set("ConfirmPassword", "abcd1234");
+                run.Set("MobNum", "5550199");
+                run.Run("SignUp");
+                Assert.Contains("Thank you for registering", Alert(run));
+                var ann = Member(run, "ann@example.edu");
+                Assert.Equal(("Ann Lee", "abcd1234", "5550199"), (ann.name, ann.password, ann.mobNum));
+                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+                Assert.Equal("ann@example.edu", CyveTix.App.User.Email);
+            }
+        }
+
+        [Fact]
+        public void SignUpShowsTheValidationMessagesAndThePasswordRule()
+        {
+            using (var run = new AppRun())
+            {
+                run.Run("SignUp");
+                run.Set("Email", "ann@");
+                run.Set("Password", "abcd1234");
+                run.Set("ConfirmPassword", "abcd12345");
+                run.Run("SignUp");
+                var errors = Alert(run).Split('\n');
+                Assert.Equal(4, errors.Length); // name, e-mail, passwords differ, mobile
+                foreach (var weak in new[] { "abc1234", "abcdefgh", "12345678" })
+                {
+                    run.Set("Name", "Ann Lee");
+                    run.Set("Email", "ann@example.edu");
+                    run.Set("Password", weak);
+                    run.Set("ConfirmPassword", weak);
+                    run.Set("MobNum", "5550199");
+                    run.Run("SignUp");
+                    Assert.StartsWith("Password not valid", Alert(run));
+                }
+                Assert.Null(Member(run, "ann@example.edu"));
+            }
+        }
+
+        [Fact]
+        public void ForgotPasswordSendsTheResetMailAndCloses()
+        {
+            using (var run = new AppRun())
+            {
+                run.Run("ForgotPassword");
+                run.Run("ResetPassword");
+                Assert.StartsWith("Error", Alert(run));
+                run.Set("UserName", "bob@example.edu");
+                run.Run("ResetPassword");
+                Assert.Contains("We have e-mailed your password reset link!", Alert(run));
+                Assert.Contains("[mail to bob@example.edu] A password reset was requested for your account.", run.State.Outbox);
+                Assert.IsType<LoginViewModel>(run.ViewModel);
+            }
+        }
+
+        [Fact]
+        public void GoogleSignInUsesTheChosenAccount()
+        {
+            using (var run = new AppRun())
+            {
+                run.Run("GoogleLogin");
+                Assert.Equal("chooser", run.Dialog().Kind);
+                Answer(run, "nina@example.edu Nina Social");
+                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                Assert.NotNull(Member(run, "nina@example.edu").googleUserId);
+                Assert.Equal("nina@example.edu", CyveTix.App.User.Email);
+            }
+            using (var run = new AppRun())
+            {
+                run.Run("GoogleLogin");
+                Answer(run, "gus@example.edu Gus Green");
+                var gus = Member(run, "gus@example.edu");
+                Assert.Equal("Gus Green", gus.name);
+                Assert.Equal(gus.googleUserId, Assert.IsType<UserDetailSetupViewModel>(run.ViewModel).User.GoogleUserId);
+            }
+        }
+
+        [Fact]
+        public void FacebookAndAppleSignIn()
+        {
+            using (var run = new AppRun())
+            {
+                OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-2001", "Nina Social", "nina@example.edu", null));
+                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                Assert.Equal(3, CyveTix.App.User.id);
+            }
+            using (var run = new AppRun())
+            {
+                OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-3001", "Finn Fox", "finn@example.edu", "05/06/2002"));
+                Assert.Equal(("fb-3001", "2002-05-06"), (Member(run, "finn@example.edu").facebookUId, Member(run, "finn@example.edu").birthdate));
+                Assert.IsType<UserDetailSetupViewModel>(run.ViewModel);
+            }
+            using (var run = new AppRun())
+            {
+                OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-3002", "No Mail", null, null));
+                Assert.Equal("fb-3002", Assert.IsType<UserDetailSetupViewModel>(run.ViewModel).User.FacebookUId);
+                lock (run.State) Assert.DoesNotContain(run.State.Members, m => m.facebookUId == "fb-3002");
+            }
+            using (var run = new AppRun())
+            {
+                OnShown<LoginViewModel>(run, vm => vm.LogInByAppleSignIn(new AppleUser { UserIdentifier = "apple-2001", Email = "nina@example.edu" }, null));
+                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                Assert.Equal(3, CyveTix.App.User.id);
+            }
+            using (var run = new AppRun())
+            {
+                OnShown<LoginViewModel>(run, vm => vm.LogInByAppleSignIn(new AppleUser { UserIdentifier = "apple-3001", Email = "ada@example.edu", FullName = "Ada Apple", IdentityToken = "jwt" }, null));
+                Assert.Equal("apple-3001", Member(run, "ada@example.edu").appleUserIdentifire);
+                Assert.IsType<UserDetailSetupViewModel>(run.ViewModel);
             }
         }
     }

@@ -3,6 +3,7 @@ using Android.App;
 using Android.Content;
 using Com.OneSignal;
 using MvvmCross;
+using CyveTix.Helpers;
 using CyveTix.Interfaces;
 using CyveTix.Services;
 
@@ -10,7 +11,7 @@ namespace Galravex.Droid.service
 {
     /// <summary>
     /// Started by the home screen once Play Services is usable: registers the device for push and
-    /// sends the push token the push service gives to the server.
+    /// sends the push token the push service gives to the server, keeping it for later sends (the campus choice).
     /// </summary>
     [Service(Exported = false)]
     public class RegistrationIntentService : Android.App.IntentService
@@ -30,6 +31,7 @@ namespace Galravex.Droid.service
                 {
                     try
                     {
+                        Settings.DevicePushToken = pushToken ?? string.Empty;
                         await new UserService().SendPushToken(pushToken);
                     }
                     catch (Exception ex)

@@ -1,0 +1,106 @@
+// Jobs of issue 6: completing the missing details, the privacy statement and the campus choice.
+using System.Linq;
+using CyveTix.Model;
+using CyveTix.ViewModels;
+using StandIn.Droid;
+using Xunit;
+using static Galravex.Tests.SignInTests;
+
+namespace Galravex.Tests
+{
+    public class OnboardingTests
+    {
+        static User Cached() => Phone.Invoke(() => CyveTix.RSCommonUtility.DeserializedModelFromDisk<User>(CyveTix.Constants.CachedLoginViewModelPath()));
+
+        [Fact]
+        public void DetailsSetupUpdatesTheProfileThenShowsPrivacy()
+        {
+            using (var run = new AppRun())
+            {
+                Member(run, "bob@example.edu").mobNum = null;
+                Member(run, "bob@example.edu").acceptPrivacyPolicy = false;
+                run.SignIn("bob@example.edu");
+                OnShown<UserDetailSetupViewModel>(run, vm => { vm.User.MobNum = "5550177"; vm.User.Name = "Bob C."; });
+                run.Run("Done");
+                Assert.Equal(("5550177", "Bob C."), (Member(run, "bob@example.edu").mobNum, Member(run, "bob@example.edu").name));
+                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+                Assert.Equal("5550177", Cached().MobNum);
+            }
+        }
+
+        [Fact]
+        public void DetailsSetupRegistersASocialAccountWithoutMailOrSignsOut()
+        {
+            using (var run = new AppRun())
+            {
+                OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-3002", "No Mail", null, null));
+                run.Run("Done");
+                Assert.Contains("Please enter", Alert(run));
+                OnShown<UserDetailSetupViewModel>(run, vm => vm.User.MobNum = "5550166");
+                run.Run("Done");
+                lock (run.State) Assert.Equal("5550166", run.State.Members.Single(m => m.facebookUId == "fb-3002").mobNum);
+                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+            }
+            using (var run = new AppRun())
+            {
+                Member(run, "bob@example.edu").mobNum = null;
+                Member(run, "bob@example.edu").acceptPrivacyPolicy = false;
+                run.SignIn("bob@example.edu");
+                run.Run("Close", "false");
+                Assert.IsType<LoginViewModel>(run.ViewModel);
+                Assert.Null(Cached());
+                Assert.Equal("", Phone.Invoke(() => Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("Token", "")));
+            }
+        }
+
+        [Fact]
+        public void PrivacyAcceptedThenCampusChosenThenWalkthrough()
+        {
+            using (var run = new AppRun())
+            {
+                Member(run, "nina@example.edu").acceptPrivacyPolicy = false;
+                run.SignIn("nina@example.edu");
+                run.Run("AgreeClick");
+                var campuses = Assert.IsType<CampusListViewModel>(run.ViewModel);
+                Assert.True(campuses.IsFromPrivacy);
+                Assert.True(Cached().AcceptPrivacyPolicy);
+                Assert.True(CyveTix.App.User.AcceptPrivacyPolicy);
+
+                Assert.Equal(new[] { "North State - Main Campus", "North State - Riverside" }, campuses.University.Campuses.Select(c => c.Name));
+                run.Run("DoneClick");
+                Assert.Contains("Please select town", run.Screen);
+                Assert.Null(Member(run, "nina@example.edu").campusId);
+                OnShown<CampusListViewModel>(run, vm => vm.CampusClickCommand.Execute(vm.University.Campuses[1]));
+                run.Run("DoneClick");
+                Assert.Equal(2, Member(run, "nina@example.edu").campusId);
+                Assert.Equal("2", Cached().CampusId);
+                Assert.Equal("North State - Riverside", CyveTix.App.User.CampusName);
+                Assert.Equal("2", Sdk.Tags["Campus"]);
+                Assert.IsType<OnBoardingViewModel>(run.ViewModel);
+            }
+        }
+
+        [Fact]
+        public void CampusChangedFromHomeSendsThePushTokenThenGoesHome()
+        {
+            using (var run = new AppRun())
+            {
+                run.SignIn("sam@example.edu");
+                run.Tap("home");
+                run.Tap("left_drawer", 1);
+                var campuses = Assert.IsType<CampusListViewModel>(run.ViewModel);
+                Assert.True(campuses.University.Campuses[0].IsSelected);
+                int homeSends;
+                lock (run.State) { homeSends = run.State.Notes.Count(n => n.Kind == "setpushtoken"); run.State.Notes.Clear(); }
+                OnShown<CampusListViewModel>(run, vm => vm.CampusClickCommand.Execute(vm.University.Campuses[1]));
+                run.Run("DoneClick");
+                Assert.Equal(2, Member(run, "sam@example.edu").campusId);
+                Assert.Equal("2", Sdk.Tags["Campus"]);
+                var token = Member(run, "sam@example.edu").pushToken;
+                Assert.False(string.IsNullOrEmpty(token));
+                lock (run.State) Assert.Equal(homeSends + 1, run.State.Notes.Count(n => n.Kind == "setpushtoken" && n.MemberId == 1 && n.Fields["push_token"] == token)); // the campus choice's, then home's
+                Assert.Contains("HomeView", run.Screen);
+            }
+        }
+    }
+}
