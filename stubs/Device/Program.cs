@@ -13,7 +13,7 @@ namespace Device
     public static class Program
     {
         const string Help =
-            "commands: screen | tap <view-id> [row] | type <view-id> <text> | set <property> <value> | run <command> [argument]\n" +
+            "commands: screen | tap <view-id> [row] | type <view-id> <text> | set <property> <value> | run <command> [argument | listed item id]\n" +
             "          back | link <url> | push <dealId> <uniqueId> | quit    (an open dialog is answered by the next line: ok, cancel or the text)";
 
         static volatile bool busy;

@@ -70,7 +70,7 @@ namespace Galravex.Tests
                 run.Run("DoneClick");
                 Assert.Contains("Please select town", run.Screen);
                 Assert.Null(Member(run, "nina@example.edu").campusId);
-                OnShown<CampusListViewModel>(run, vm => vm.CampusClickCommand.Execute(vm.University.Campuses[1]));
+                run.Run("CampusClick", "2");
                 run.Run("DoneClick");
                 Assert.Equal(2, Member(run, "nina@example.edu").campusId);
                 Assert.Equal("2", Cached().CampusId);
@@ -92,7 +92,7 @@ namespace Galravex.Tests
                 Assert.True(campuses.University.Campuses[0].IsSelected);
                 int homeSends;
                 lock (run.State) { homeSends = run.State.Notes.Count(n => n.Kind == "setpushtoken"); run.State.Notes.Clear(); }
-                OnShown<CampusListViewModel>(run, vm => vm.CampusClickCommand.Execute(vm.University.Campuses[1]));
+                run.Run("CampusClick", "2");
                 run.Run("DoneClick");
                 Assert.Equal(2, Member(run, "sam@example.edu").campusId);
                 Assert.Equal("2", Sdk.Tags["Campus"]);

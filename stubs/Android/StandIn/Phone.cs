@@ -762,7 +762,12 @@ namespace StandIn.Droid
             var generic = cmd.GetType().GetInterfaces().Concat(BaseTypes(cmd.GetType())).FirstOrDefault(t => t.IsGenericType && t.GetGenericArguments().Length == 1 && t.Name.Contains("Command"));
             object arg = argument;
             if (argument != null && generic != null)
-                arg = ConvertText(argument, generic.GetGenericArguments()[0]);
+            {
+                var type = generic.GetGenericArguments()[0];
+                arg = type.IsClass && type != typeof(string) && type != typeof(object) ? Item(vm, type, argument) : ConvertText(argument, type);
+                if (arg == null)
+                    return false;
+            }
             if (!cmd.CanExecute(arg))
                 return false;
             cmd.Execute(arg);
@@ -871,11 +876,32 @@ namespace StandIn.Droid
                         sb.AppendLine("    [" + i + "] " + Summary(items[i]));
                 }
                 else
+                {
                     sb.AppendLine("  " + p.Name + " = " + Summary(value) + (p.CanWrite && p.SetMethod.IsPublic ? "" : " (read-only)"));
+                    foreach (var inner in Lists(value))
+                    {
+                        sb.AppendLine("    " + inner.Key + ": " + inner.Value.Count + " item(s)");
+                        for (int i = 0; i < inner.Value.Count && i < 30; i++)
+                            sb.AppendLine("      [" + i + "] " + Summary(inner.Value[i]));
+                    }
+                }
             }
             sb.AppendLine("  commands: " + string.Join(", ", commands));
             return sb.ToString().TrimEnd();
         }
+
+        // The lists an object of the app's model holds (a university's campuses), by property name.
+        static IEnumerable<KeyValuePair<string, List<object>>> Lists(object value) =>
+            value == null || value is string || value.GetType().Namespace?.StartsWith("System") == true ? Enumerable.Empty<KeyValuePair<string, List<object>>>()
+            : value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0 && typeof(IEnumerable).IsAssignableFrom(p.PropertyType) && p.PropertyType != typeof(string))
+                .Select(p => new KeyValuePair<string, List<object>>(p.Name, (p.GetValue(value) as IEnumerable)?.Cast<object>().ToList())).Where(l => l.Value != null);
+
+        // An item of the shown view model's lists (or of its objects' lists) of the given type, found by its id.
+        static object Item(object vm, System.Type type, string id) =>
+            vm.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
+                .Select(p => { try { return p.GetValue(vm); } catch { return null; } })
+                .SelectMany(v => v is IEnumerable l && !(v is string) ? l.Cast<object>() : Lists(v).SelectMany(x => x.Value))
+                .FirstOrDefault(x => type.IsInstanceOfType(x) && string.Equals(Convert.ToString(x.GetType().GetProperty("id", BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.GetValue(x), CultureInfo.InvariantCulture), id));
 
         static string Summary(object value)
         {
