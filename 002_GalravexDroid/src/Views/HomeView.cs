@@ -475,14 +475,14 @@ namespace Galravex.Droid.Views
             }
         }
 
-        // Always refreshes the counter, and shows the badge-won popup with the message's deal only
-        // when a badge was added and the message came from the deal view model.
+        // Always refreshes the counter, and shows the badge-won popup when a badge was added: with
+        // the message's deal when it came from the deal view model, else with the pending deal.
         private async void UpdateBadgeCount(BadgeUpdateMessage obj)
         {
             UpdateBadgeCountOnIndicator();
-            if (obj.IsBadgeAdded && obj.isFromDealViewModel)
+            if (obj.IsBadgeAdded)
             {
-                await ShowBadgeWonViewIfNeedBe(obj.Deal);
+                await ShowBadgeWonViewIfNeedBe(obj.isFromDealViewModel ? obj.Deal : null);
             }
         }
 
