@@ -1,0 +1,145 @@
+// Jobs 1-3 of issue 7: the home screen, the daily deals and the favourite deals.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using CyveTix.ViewModels;
+using Galravex.Droid.Fragments;
+using Galravex.Droid.Views;
+using StandIn.Droid;
+using Xunit;
+
+namespace Galravex.Tests
+{
+    public class HomeTests
+    {
+        // The texts a view with this id shows, row by row, on the screen.
+        internal static List<string> Texts(string screen, string id) =>
+            Regex.Matches(screen, "#" + id + " \"([^\"]*)\"").Select(m => m.Groups[1].Value).ToList();
+
+        // As the app shows a date: "5th March, 2027".
+        static string Shown(DateTime d) =>
+            d.Day + (d.Day / 10 == 1 ? "th" : d.Day % 10 == 1 ? "st" : d.Day % 10 == 2 ? "nd" : d.Day % 10 == 3 ? "rd" : "th") + d.ToString(" MMMM, yyyy", CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void HomeShowsCampusBadgeCountersAndDrawerRows()
+        {
+            using (var run = new AppRun())
+            {
+                var sam = run.State.ByEmail("sam@example.edu");
+                run.State.Award(sam, 1);
+                run.State.Award(sam, 2).Redeemed = true;
+                run.State.Award(sam, 3);
+                run.SignIn("sam@example.edu");
+                var screen = run.Screen;
+                Assert.Contains("#txtTitle \"" + run.State.Campus(1).name + "\"", screen);
+                Assert.Contains("\"My Badges\"  #txtCount \"2\"", screen);
+                Assert.Contains("\"History\"  #txtCount \"1\"", screen);
+
+                run.Tap("home");
+                Assert.Contains("#drawerHeaderName \"" + sam.name + "\"  #drawerHeaderEmail \"" + sam.email + "\"", run.Screen);
+                Assert.Equal(new[] { "Choose Campus", "Change Password", "Walkthrough", "Support", "Log Out" }, Texts(run.Screen, "drawerItemName"));
+                run.Tap("left_drawer", 2);
+                Assert.IsType<ChangePasswordViewModel>(run.ViewModel);
+                Phone.Back();
+                run.Tap("home");
+                run.Tap("left_drawer", 3);
+                Assert.IsType<OnBoardingViewModel>(run.ViewModel);
+                Phone.Back();
+                run.Tap("home");
+                run.Tap("left_drawer", 4);
+                Assert.Contains(run.State.Notes, n => n.Kind == "uploadlogfile" && n.MemberId == sam.id);
+                run.Answer("ok");
+                run.Tap("home");
+                run.Tap("left_drawer", 5);
+                run.Answer("cancel");
+                Assert.IsType<HomeViewModel>(run.ViewModel);
+                run.Tap("home");
+                run.Tap("left_drawer", 5);
+                run.Answer("ok");
+                Assert.IsType<LoginViewModel>(run.ViewModel);
+
+                // The campus name in the action bar and the drawer's campus row open the campus choice.
+                run.SignIn("sam@example.edu");
+                run.Tap("txtTitle");
+                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                Phone.Stop();
+                run.Start();
+                run.Tap("home");
+                run.Tap("left_drawer", 1);
+                Assert.IsType<CampusListViewModel>(run.ViewModel);
+            }
+        }
+
+        [Fact]
+        public void DailyDealsNearestFirstOpenAndFavourite()
+        {
+            using (var run = new AppRun())
+            {
+                run.SignIn("sam@example.edu");
+                var now = DateTime.Now;
+                var expected = run.State.Seed.deals.Where(d => d.campusId == 1 && d.Start <= now && now <= d.End)
+                    .OrderBy(d => Math.Pow(d.latitude - 40, 2) + Math.Pow((d.longitude + 83) * Math.Cos(40 * Math.PI / 180), 2)).ToList();
+                var screen = run.Screen;
+                Assert.Equal(expected.Select(d => d.title), Texts(screen, "txtDealTitle"));
+                Assert.Equal(expected.Select(d => Shown(d.Start) + " - " + Shown(d.End)), Texts(screen, "txtDealDates"));
+                Assert.DoesNotContain("#txtCount", screen);
+                Assert.DoesNotContain("#txtNoRecord", screen);
+
+                run.Tap("dealsRecyclerView", 1);
+                Assert.Equal(expected[1].id, Assert.IsType<DealDetailViewModel>(run.ViewModel).Deal.id);
+                Phone.Back();
+
+                var sam = run.State.ByEmail("sam@example.edu");
+                run.Tap("btnFavorite", 1);
+                Assert.Equal(new[] { expected[1].id }, sam.Favourites);
+                Assert.Equal(new[] { "☆", "★" }, Texts(run.Screen, "btnFavorite").Take(2));
+                run.Tap("btnFavorite", 1);
+                Assert.Empty(sam.Favourites);
+                Assert.Equal("☆", Texts(run.Screen, "btnFavorite")[1]);
+            }
+        }
+
+        [Fact]
+        public void NoDealsShowTheNoRecordText()
+        {
+            using (var run = new AppRun())
+            {
+                run.State.Seed.deals.RemoveAll(d => d.campusId == 1);
+                run.SignIn("sam@example.edu");
+                var deals = (DealDetailPagerViewModel)((HomeViewModel)run.ViewModel).TabList[0];
+                Assert.Contains("#txtNoRecord \"" + deals.NoDealText + "\"", run.Screen);
+                Assert.Empty(Texts(run.Screen, "txtDealTitle"));
+            }
+        }
+
+        [Fact]
+        public void FavouriteDealsListAndUnfavouriteRemoves()
+        {
+            using (var run = new AppRun())
+            {
+                var sam = run.State.ByEmail("sam@example.edu");
+                sam.Favourites.Add(3);
+                sam.Favourites.Add(7);
+                run.SignIn("sam@example.edu");
+                // HomeView makes a FavoriteItemFragment page for a FavoriteDealsViewModel tab; its
+                // view model lists no such tab, so the page is added here the way HomeView adds one.
+                Phone.Invoke(() =>
+                {
+                    var home = (HomeView)Phone.Foreground;
+                    home.fragments.Add(new MvxFragmentStatePagerAdapter.FragmentInfo { FragmentType = typeof(FavoriteItemFragment), PagerFragment = new FavoriteItemFragment(new FavoriteDealsViewModel()) });
+                    home.viewPager.Adapter.NotifyDataSetChanged();
+                    home.viewPager.CurrentItem = 3;
+                });
+                run.Settle();
+                Assert.Equal(new[] { "Kayak Rental 30% off", "20% off Textbooks" }, Texts(run.Screen, "txtDealTitle"));
+                Assert.Equal(new[] { "★", "★" }, Texts(run.Screen, "btnFavorite"));
+
+                run.Tap("btnFavorite", 0);
+                Assert.Equal(new[] { 3 }, sam.Favourites);
+                Assert.Equal(new[] { "20% off Textbooks" }, Texts(run.Screen, "txtDealTitle"));
+            }
+        }
+    }
+}
