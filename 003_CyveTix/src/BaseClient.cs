@@ -235,8 +235,9 @@ namespace CyveTix
                         if (await TryToRefreshTokenIfPossible())
                         {
                             request.AddOrUpdateParameter("Authorization", "Bearer " + CrossSecureStorage.Current.GetValue("Token"), RestSharp.Portable.ParameterType.HttpHeader);
-                            await ExecutePost<T>(request, isTokenToBeSent, true);
+                            var repeated = await ExecutePost<T>(request, isTokenToBeSent, true);
                             Settings.IsTokenRefreshed = true;
+                            return repeated;
                         }
                         else
                         {

@@ -34,10 +34,11 @@ namespace CyveTix.Model
     }
 
     /// <summary>
-    /// Answer of student/app/version; the app reads nothing from it.
+    /// Answer of student/app/version: the app version the server has.
     /// </summary>
     public class RootDeviceObject
     {
+        public string app_version { get; set; }
     }
 
     public class ResendVerificationEmailResponseModel
