@@ -121,6 +121,12 @@ namespace Galravex.Tests
                 Assert.Equal("Password changed successfully", Alert(run));
                 Shown<HomeViewModel>(run);
                 Assert.Equal("newpass42", run.State.ByEmail("sam@example.edu").password);
+                Drawer(run, 5);
+                run.Answer("ok");
+                run.SignIn("sam@example.edu");
+                Assert.Equal("These credentials do not match our records.", Alert(run));
+                run.SignIn("sam@example.edu", "newpass42");
+                Shown<HomeViewModel>(run);
             }
         }
 
