@@ -20,7 +20,14 @@ namespace Galravex.Tests
         // The member the app keeps on the phone (null once signed out).
         internal static User Cached() => Phone.Invoke(() => RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath()));
 
-        internal static T Shown<T>(AppRun run) where T : class { Assert.IsType<T>(run.ViewModel); return (T)run.ViewModel; }
+        // The shown view model, once it is a T (a settle may end before the app's next navigation).
+        internal static T Shown<T>(AppRun run) where T : class
+        {
+            for (int i = 0; i < 50 && !(run.ViewModel is T); i++)
+                run.Settle();
+            Assert.IsType<T>(run.ViewModel);
+            return (T)run.ViewModel;
+        }
 
         // Opens the drawer and taps a row: 0 header, 1 campus, 2 password, 3 walkthrough, 4 support, 5 sign out.
         static void Drawer(AppRun run, int row)

@@ -1,6 +1,5 @@
 // Jobs of issue 6: the forced update and the core's public calls that no view model makes here.
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 using CyveTix.Message;
 using CyveTix.Services;
@@ -44,6 +43,7 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 run.SignIn("bob@example.edu");
+                AccountTests.Shown<HomeViewModel>(run);
                 var svc = new UserService();
                 var user = Task.Run(() => svc.GetUserInfo()).Result;
                 Assert.Equal(("Bob Carter", "1"), (user.Name, user.CampusId));
