@@ -34,6 +34,8 @@ namespace Galravex.Tests
         public AppRun(TimeSpan? tokenLifetime = null, bool start = true)
         {
             Phone.Stop();
+            while (StandIn.Screen.Current != null)
+                StandIn.Screen.Answer("cancel");
             if (Directory.Exists(home))
                 Directory.Delete(home, true);
             Directory.CreateDirectory(home);
@@ -90,6 +92,7 @@ namespace Galravex.Tests
         {
             Assert.NotNull(Dialog());
             StandIn.Screen.Answer(text);
+            Phone.Post(() => { }); // the answer reaches the UI thread a moment later: settle after it
             Settle();
         }
 

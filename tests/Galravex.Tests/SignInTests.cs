@@ -24,16 +24,8 @@ namespace Galravex.Tests
             var dialog = run.Dialog();
             Assert.NotNull(dialog);
             var text = dialog.Title + ": " + dialog.Message;
-            Answer(run, answer);
-            return text;
-        }
-
-        // Answers the dialog waiting; the answer reaches the app a moment later (off the UI thread).
-        internal static void Answer(AppRun run, string answer)
-        {
             run.Answer(answer);
-            System.Threading.Thread.Sleep(200);
-            run.Settle();
+            return text;
         }
 
         internal static ShopApi.Member Member(AppRun run, string email) { lock (run.State) return run.State.ByEmail(email); }
@@ -170,7 +162,7 @@ namespace Galravex.Tests
             {
                 run.Run("GoogleLogin");
                 Assert.Equal("chooser", run.Dialog().Kind);
-                Answer(run, "nina@example.edu Nina Social");
+                run.Answer("nina@example.edu Nina Social");
                 Assert.IsType<CampusListViewModel>(run.ViewModel);
                 Assert.NotNull(Member(run, "nina@example.edu").googleUserId);
                 Assert.Equal("nina@example.edu", CyveTix.App.User.Email);
@@ -178,7 +170,7 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 run.Run("GoogleLogin");
-                Answer(run, "gus@example.edu Gus Green");
+                run.Answer("gus@example.edu Gus Green");
                 var gus = Member(run, "gus@example.edu");
                 Assert.Equal("Gus Green", gus.name);
                 Assert.Equal(gus.googleUserId, Assert.IsType<UserDetailSetupViewModel>(run.ViewModel).User.GoogleUserId);
