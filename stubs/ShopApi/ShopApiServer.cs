@@ -297,6 +297,8 @@ namespace ShopApi
             #endregion
 
             app.MapGet("/maps/directions/json", (string origin, string destination) => Ok(Directions(origin, destination)));
+            // An image (a deal's banner or logo) by name, for deals whose image links point here: a 1x1 PNG.
+            app.MapGet("/img/{name}", (string name) => Results.File(Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="), "image/png"));
         }
 
         static IResult SignIn(ShopState s, Member m, string message)

@@ -402,10 +402,10 @@ namespace Android.Content.PM
         public override string ToString() => "ResolveInfo{" + PackageName + "}";
     }
 
-    // The phone's installed apps: this app, a messaging app (the default SMS app), a browser and a dialer.
+    // The phone's installed apps: this app, a messaging app (the default SMS app), a browser, a dialer and Instagram.
     public class PackageManager : Java.Lang.Object
     {
-        internal static readonly string[] Installed = { "com.android.messaging", "com.android.chrome", "com.android.dialer" };
+        internal static readonly string[] Installed = { "com.android.messaging", "com.android.chrome", "com.android.dialer", "com.instagram.android" };
 
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {

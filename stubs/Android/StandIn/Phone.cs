@@ -249,6 +249,7 @@ namespace StandIn.Droid
             else if ((intent.Action == Intent.ActionView || intent.Action == Intent.ActionSendto) && scheme != null && smsSchemes.Contains(scheme)) package = "com.android.messaging";
             else if (intent.Action == Intent.ActionDial || scheme == "tel") package = "com.android.dialer";
             else if (intent.Action == Intent.ActionSend) package = "com.android.messaging";
+            else if (intent.Action == "com.instagram.share.ADD_TO_STORY") package = "com.instagram.android";
             if (intent.Package != null && intent.Package != package)
                 return null;
             return package;
