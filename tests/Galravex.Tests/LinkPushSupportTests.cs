@@ -50,6 +50,21 @@ namespace Galravex.Tests
         }
 
         [Fact]
+        public void ALinkToADealNotListedIsFetchedAndALinkToNoDealIsSkipped()
+        {
+            using (var run = new AppRun())
+            {
+                run.State.Members[0].ShareUrls.AddRange(new[] { "https://www.shopapp.example/riverside/deal/7", "https://www.shopapp.example/x/deal/99" });
+                run.SignIn("sam@example.edu");
+
+                Assert.Equal("Like \"Kayak Rental 30% off\" ?", run.Dialog().Message);
+                run.Answer("cancel");
+                Assert.Equal("receiver_id=1,acceptance=1,url=https://www.shopapp.example/riverside/deal/7", Notes(run, "savedealshareinfo"));
+                Assert.Equal(new[] { 7 }, run.State.AllBadges.Select(b => b.DealId));
+            }
+        }
+
+        [Fact]
         public void ALinkOpensHomeKeepsTheDealAndSendsTheLaunchAnalytics()
         {
             using (var run = new AppRun())
@@ -64,6 +79,13 @@ namespace Galravex.Tests
                 Assert.Equal("12", Prefs.GetString("dealId", null));
                 Assert.False(Prefs.GetBoolean("IsAppOpenedByClickOfNotification", true));
                 Assert.Contains("event_name=applaunch,event_detail=appicontap", Notes(run, "setanalytics"));
+
+                Phone.Stop(); // the app is not running: the link starts HomeView
+                Assert.True(Phone.Link("https://x.shopapp.example/c/event/5"));
+                run.Settle();
+                Assert.IsType<HomeViewModel>(run.ViewModel);
+                Assert.Equal("5", Prefs.GetString("dealId", null));
+                Assert.Equal(2, run.State.Notes.Count(n => n.Kind == "setanalytics"));
             }
         }
 
