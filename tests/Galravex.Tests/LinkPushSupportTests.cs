@@ -50,7 +50,7 @@ namespace Galravex.Tests
         }
 
         [Fact]
-        public void ALinkToADealNotListedIsFetchedAndALinkToNoDealIsSkipped()
+        public void ALinkToADealNotListedIsFetchedAndALinkToNoDealGetsTheServersError()
         {
             using (var run = new AppRun())
             {
@@ -59,6 +59,8 @@ namespace Galravex.Tests
 
                 Assert.Equal("Like \"Kayak Rental 30% off\" ?", run.Dialog().Message);
                 run.Answer("cancel");
+                Assert.Equal("The deal could not be found.", run.Dialog().Message); // after the badge-won pause
+                run.Answer("ok");
                 Assert.Equal("receiver_id=1,acceptance=1,url=https://www.shopapp.example/riverside/deal/7", Notes(run, "savedealshareinfo"));
                 Assert.Equal(new[] { 7 }, run.State.AllBadges.Select(b => b.DealId));
             }
