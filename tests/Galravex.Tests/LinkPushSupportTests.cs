@@ -61,6 +61,8 @@ namespace Galravex.Tests
                 run.Answer("cancel");
                 Assert.Equal("The deal could not be found.", run.Dialog().Message); // after the badge-won pause
                 run.Answer("ok");
+                Assert.StartsWith("Something went wrong", run.Dialog().Message); // GetDealDetail's own alert follows BaseClient's
+                run.Answer("ok");
                 Assert.Equal("receiver_id=1,acceptance=1,url=https://www.shopapp.example/riverside/deal/7", Notes(run, "savedealshareinfo"));
                 Assert.Equal(new[] { 7 }, run.State.AllBadges.Select(b => b.DealId));
             }
