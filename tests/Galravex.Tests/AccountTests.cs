@@ -20,15 +20,6 @@ namespace Galravex.Tests
         // The member the app keeps on the phone (null once signed out).
         internal static User Cached() => Phone.Invoke(() => RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath()));
 
-        // The shown view model, once it is a T (a settle may end before the app's next navigation).
-        internal static T Shown<T>(AppRun run) where T : class
-        {
-            for (int i = 0; i < 50 && !(run.ViewModel is T); i++)
-                run.Settle();
-            Assert.IsType<T>(run.ViewModel);
-            return (T)run.ViewModel;
-        }
-
         // Opens the drawer and taps a row: 0 header, 1 campus, 2 password, 3 walkthrough, 4 support, 5 sign out.
         static void Drawer(AppRun run, int row)
         {
@@ -59,22 +50,22 @@ namespace Galravex.Tests
                 run.State.ByEmail("sam@example.edu").acceptPrivacyPolicy = false;
                 run.SignIn("sam@example.edu");
                 run.Run("AgreeClick");
-                Shown<CampusListViewModel>(run);
+                run.Showing<CampusListViewModel>();
                 run.Run("DoneClick");
-                var walk = Shown<OnBoardingViewModel>(run);
+                var walk = run.Showing<OnBoardingViewModel>();
                 Assert.True(walk.IsFromPrivacy);
                 Assert.False(Settings.IsLookedAtOnBoardingView);
                 run.Run("Skip");
-                Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
                 Assert.True(Settings.IsLookedAtOnBoardingView);
 
                 Drawer(run, 3);
-                Assert.False(Shown<OnBoardingViewModel>(run).IsFromPrivacy);
+                Assert.False(run.Showing<OnBoardingViewModel>().IsFromPrivacy);
                 run.Run("Skip");
-                Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
                 Drawer(run, 3);
                 run.Run("NavigateToHome");
-                Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
                 Assert.DoesNotContain(Phone.Activities, a => a.GetType().Name.Contains("OnBoarding"));
             }
         }
@@ -86,11 +77,11 @@ namespace Galravex.Tests
             {
                 run.SignIn("sam@example.edu");
                 Drawer(run, 0);
-                var vm = Shown<ProfileEditViewModel>(run);
+                var vm = run.Showing<ProfileEditViewModel>();
                 Phone.Invoke(() => { vm.User.Name = "Sam Quinn"; vm.User.birthdate = "05/06/2002"; });
                 run.Run("SaveUser");
                 Assert.Equal("User detail updated successfully", Alert(run));
-                Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
                 var m = run.State.ByEmail("sam@example.edu");
                 Assert.Equal(("Sam Quinn", "2002-05-06"), (m.name, m.birthdate));
                 Assert.Equal("Sam Quinn", Cached().Name);
@@ -104,7 +95,7 @@ namespace Galravex.Tests
             {
                 run.SignIn("sam@example.edu");
                 Drawer(run, 0);
-                var vm = Shown<ProfileEditViewModel>(run);
+                var vm = run.Showing<ProfileEditViewModel>();
                 Phone.Invoke(() => { vm.User.Name = ""; vm.User.birthdate = DateTime.Now.AddDays(3).ToString("MM/dd/yyyy"); });
                 run.Run("SaveUser");
                 Assert.Equal("Please enter your name.\nPlease enter a valid date of birth.", Alert(run));
@@ -120,20 +111,20 @@ namespace Galravex.Tests
             {
                 run.SignIn("sam@example.edu");
                 Drawer(run, 2);
-                Shown<ChangePasswordViewModel>(run);
+                run.Showing<ChangePasswordViewModel>();
                 run.Set("OldPassword", "secret123");
                 run.Set("NewPassword", "newpass42");
                 run.Set("ConfirmPassword", "newpass42");
                 run.Run("ChangePassword");
                 Assert.Equal("Password changed successfully", Alert(run));
-                Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
                 Assert.Equal("newpass42", run.State.ByEmail("sam@example.edu").password);
                 Drawer(run, 5);
                 run.Answer("ok");
                 run.SignIn("sam@example.edu");
                 Assert.Equal("These credentials do not match our records.", Alert(run));
                 run.SignIn("sam@example.edu", "newpass42");
-                Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
             }
         }
 
@@ -157,7 +148,7 @@ namespace Galravex.Tests
                 Try("secret123", "abcdefgh", "abcdefgh", "The password must be at least 8 characters long and contain at least one letter and one number.");
                 Try("wrong999", "newpass42", "newpass42", "The old password is incorrect.");
                 Assert.Equal("secret123", run.State.ByEmail("sam@example.edu").password);
-                Shown<ChangePasswordViewModel>(run);
+                run.Showing<ChangePasswordViewModel>();
             }
         }
 
@@ -168,19 +159,19 @@ namespace Galravex.Tests
             {
                 run.SignIn("sam@example.edu");
                 Navigate<ProfileViewModel>(run);
-                var profile = Shown<ProfileViewModel>(run);
+                var profile = run.Showing<ProfileViewModel>();
                 Assert.Equal("Sam Student", profile.User.Name);
                 run.Run("EditProfile");
-                Assert.Equal("sam@example.edu", Shown<ProfileEditViewModel>(run).User.Email);
+                Assert.Equal("sam@example.edu", run.Showing<ProfileEditViewModel>().User.Email);
                 Phone.Back(); run.Settle();
                 run.Run("ChangePassword");
-                Shown<ChangePasswordViewModel>(run);
+                run.Showing<ChangePasswordViewModel>();
                 Phone.Back(); run.Settle();
                 run.Run("ChooseCampus");
-                Shown<CampusListViewModel>(run);
+                run.Showing<CampusListViewModel>();
                 Phone.Back(); run.Settle();
                 run.Run("WalkThrough");
-                Assert.False(Shown<OnBoardingViewModel>(run).IsFromPrivacy);
+                Assert.False(run.Showing<OnBoardingViewModel>().IsFromPrivacy);
                 run.Run("Skip");
                 Assert.Same(profile, run.ViewModel);
                 run.Run("ShowSupportAlert");
@@ -188,7 +179,7 @@ namespace Galravex.Tests
                 Assert.Contains(run.State.Notes, n => n.Kind == "uploadlogfile" && n.MemberId == 1);
                 run.Run("LogOut");
                 run.Answer("ok");
-                Shown<LoginViewModel>(run);
+                run.Showing<LoginViewModel>();
                 Assert.Null(Cached());
             }
         }
@@ -202,12 +193,12 @@ namespace Galravex.Tests
                 var token = Phone.Invoke(() => CrossSecureStorage.Current.GetValue("Token"));
                 Drawer(run, 5);
                 run.Answer("cancel");
-                Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
                 Assert.True(run.State.Tokens.ContainsKey(token));
                 Assert.NotNull(Cached());
                 Drawer(run, 5);
                 run.Answer("ok");
-                Shown<LoginViewModel>(run);
+                run.Showing<LoginViewModel>();
                 Assert.False(run.State.Tokens.ContainsKey(token));
                 Assert.Null(Cached());
                 Phone.Invoke(() =>
@@ -226,8 +217,8 @@ namespace Galravex.Tests
                 run.SignIn("sam@example.edu");
                 Drawer(run, 0);
                 Thread.Sleep(2500);
-                Assert.Empty(run.State.Tokens.Where(t => t.Value.Expires > DateTime.UtcNow));
-                var vm = Shown<ProfileEditViewModel>(run);
+                Assert.DoesNotContain(run.State.Tokens, t => t.Value.Expires > DateTime.UtcNow);
+                var vm = run.Showing<ProfileEditViewModel>();
                 Phone.Invoke(() => vm.User.Name = "Sam Again");
                 run.Run("SaveUser");
                 Assert.Equal("User detail updated successfully", Alert(run));
@@ -247,7 +238,7 @@ namespace Galravex.Tests
                 run.Run("SaveUser");
                 Assert.True(Settings.IsCurrentUserInActive);
                 Phone.Back(); run.Settle();
-                Shown<LoginViewModel>(run);
+                run.Showing<LoginViewModel>();
                 Assert.Null(Cached());
                 Assert.False(Settings.IsCurrentUserInActive);
             }

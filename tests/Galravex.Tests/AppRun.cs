@@ -61,6 +61,27 @@ namespace Galravex.Tests
 
         public object ViewModel => Phone.ShownViewModel;
 
+        // The shown view model, once it is a T (a settle may end before the app's next navigation).
+        public T Showing<T>() where T : class
+        {
+            for (int i = 0; i < 50 && !(ViewModel is T); i++)
+                Settle();
+            Assert.IsType<T>(ViewModel);
+            return (T)ViewModel;
+        }
+
+        // Waits up to five seconds for what the app does after a pause of its own (a search, a delay).
+        public static void Until(Func<bool> seen, string what)
+        {
+            bool done = seen();
+            for (int i = 0; i < 100 && !done; i++)
+            {
+                System.Threading.Thread.Sleep(50);
+                done = seen();
+            }
+            Assert.True(done, what);
+        }
+
         public string Screen => Phone.Describe();
 
         // Everything shown besides the activity since the start: toasts, alerts, the busy indicator.
@@ -74,9 +95,10 @@ namespace Galravex.Tests
             Settle();
         }
 
+        // Taps once the view (or row) shows: a person waits for a list to load before tapping its row.
         public void Tap(string viewId, int? row = null)
         {
-            Assert.True(Phone.Tap(viewId, row), "nothing to tap at " + viewId);
+            Until(() => Phone.Tap(viewId, row), "nothing to tap at " + viewId);
             Settle();
         }
 

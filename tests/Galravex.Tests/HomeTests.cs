@@ -41,11 +41,11 @@ namespace Galravex.Tests
                 Assert.Contains("#drawerHeaderName \"" + sam.name + "\"  #drawerHeaderEmail \"" + sam.email + "\"", run.Screen);
                 Assert.Equal(new[] { "Choose Campus", "Change Password", "Walkthrough", "Support", "Log Out" }, Texts(run.Screen, "drawerItemName"));
                 run.Tap("left_drawer", 2);
-                Assert.IsType<ChangePasswordViewModel>(run.ViewModel);
+                run.Showing<ChangePasswordViewModel>();
                 Phone.Back();
                 run.Tap("home");
                 run.Tap("left_drawer", 3);
-                Assert.IsType<OnBoardingViewModel>(run.ViewModel);
+                run.Showing<OnBoardingViewModel>();
                 Phone.Back();
                 run.Tap("home");
                 run.Tap("left_drawer", 4);
@@ -54,21 +54,21 @@ namespace Galravex.Tests
                 run.Tap("home");
                 run.Tap("left_drawer", 5);
                 run.Answer("cancel");
-                Assert.IsType<HomeViewModel>(run.ViewModel);
+                run.Showing<HomeViewModel>();
                 run.Tap("home");
                 run.Tap("left_drawer", 5);
                 run.Answer("ok");
-                Assert.IsType<LoginViewModel>(run.ViewModel);
+                run.Showing<LoginViewModel>();
 
                 // The campus name in the action bar and the drawer's campus row open the campus choice.
                 run.SignIn("sam@example.edu");
                 run.Tap("txtTitle");
-                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                run.Showing<CampusListViewModel>();
                 Phone.Stop();
                 run.Start();
                 run.Tap("home");
                 run.Tap("left_drawer", 1);
-                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                run.Showing<CampusListViewModel>();
             }
         }
 
@@ -88,7 +88,7 @@ namespace Galravex.Tests
                 Assert.DoesNotContain("#txtNoRecord", screen);
 
                 run.Tap("dealsRecyclerView", 1);
-                Assert.Equal(expected[1].id, Assert.IsType<DealDetailViewModel>(run.ViewModel).Deal.id);
+                Assert.Equal(expected[1].id, run.Showing<DealDetailViewModel>().Deal.id);
                 Phone.Back();
 
                 var sam = run.State.ByEmail("sam@example.edu");
@@ -108,7 +108,7 @@ namespace Galravex.Tests
             {
                 run.State.Seed.deals.RemoveAll(d => d.campusId == 1);
                 run.SignIn("sam@example.edu");
-                var deals = (DealDetailPagerViewModel)((HomeViewModel)run.ViewModel).TabList[0];
+                var deals = (DealDetailPagerViewModel)run.Showing<HomeViewModel>().TabList[0];
                 Assert.Contains("#txtNoRecord \"" + deals.NoDealText + "\"", run.Screen);
                 Assert.Empty(Texts(run.Screen, "txtDealTitle"));
             }

@@ -87,7 +87,7 @@ namespace Galravex.Tests
                 Phone.Stop(); // the app is not running: the link starts HomeView
                 Assert.True(Phone.Link("https://x.shopapp.example/c/event/5"));
                 run.Settle();
-                Assert.IsType<HomeViewModel>(run.ViewModel);
+                run.Showing<HomeViewModel>();
                 Assert.Equal("5", Prefs.GetString("dealId", null));
                 Assert.Equal(2, run.State.Notes.Count(n => n.Kind == "setanalytics"));
             }
@@ -123,7 +123,7 @@ namespace Galravex.Tests
                 run.Tap("tabs", 1);
                 Phone.Invoke(() => Mvx.IoCProvider.Resolve<IOneSignalService>().NavigateToDeal(3));
                 run.Settle();
-                Assert.Equal(3, Assert.IsType<DealDetailViewModel>(run.ViewModel).Deal.id);
+                Assert.Equal(3, run.Showing<DealDetailViewModel>().Deal.id);
                 Phone.Back();
                 run.Settle();
                 Assert.Contains("TabView 0 [selected]", run.Screen);

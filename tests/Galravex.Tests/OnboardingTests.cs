@@ -23,7 +23,7 @@ namespace Galravex.Tests
                 OnShown<UserDetailSetupViewModel>(run, vm => { vm.User.MobNum = "5550177"; vm.User.Name = "Bob C."; });
                 run.Run("Done");
                 Assert.Equal(("5550177", "Bob C."), (Member(run, "bob@example.edu").mobNum, Member(run, "bob@example.edu").name));
-                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+                run.Showing<PrivacyViewModel>();
                 Assert.Equal("5550177", Cached().MobNum);
             }
         }
@@ -39,7 +39,7 @@ namespace Galravex.Tests
                 OnShown<UserDetailSetupViewModel>(run, vm => vm.User.MobNum = "5550166");
                 run.Run("Done");
                 lock (run.State) Assert.Equal("5550166", run.State.Members.Single(m => m.facebookUId == "fb-3002").mobNum);
-                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+                run.Showing<PrivacyViewModel>();
             }
             using (var run = new AppRun())
             {
@@ -47,7 +47,7 @@ namespace Galravex.Tests
                 Member(run, "bob@example.edu").acceptPrivacyPolicy = false;
                 run.SignIn("bob@example.edu");
                 run.Run("Close", "false");
-                Assert.IsType<LoginViewModel>(run.ViewModel);
+                run.Showing<LoginViewModel>();
                 Assert.Null(Cached());
                 Assert.Equal("", Phone.Invoke(() => Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("Token", "")));
             }
@@ -61,7 +61,7 @@ namespace Galravex.Tests
                 Member(run, "nina@example.edu").acceptPrivacyPolicy = false;
                 run.SignIn("nina@example.edu");
                 run.Run("AgreeClick");
-                var campuses = Assert.IsType<CampusListViewModel>(run.ViewModel);
+                var campuses = run.Showing<CampusListViewModel>();
                 Assert.True(campuses.IsFromPrivacy);
                 Assert.True(Cached().AcceptPrivacyPolicy);
                 Assert.True(CyveTix.App.User.AcceptPrivacyPolicy);
@@ -76,7 +76,7 @@ namespace Galravex.Tests
                 Assert.Equal("2", Cached().CampusId);
                 Assert.Equal("North State - Riverside", CyveTix.App.User.CampusName);
                 Assert.Equal("2", Sdk.Tags["Campus"]);
-                Assert.IsType<OnBoardingViewModel>(run.ViewModel);
+                run.Showing<OnBoardingViewModel>();
             }
         }
 
@@ -88,7 +88,7 @@ namespace Galravex.Tests
                 run.SignIn("sam@example.edu");
                 run.Tap("home");
                 run.Tap("left_drawer", 1);
-                var campuses = Assert.IsType<CampusListViewModel>(run.ViewModel);
+                var campuses = run.Showing<CampusListViewModel>();
                 Assert.True(campuses.University.Campuses[0].IsSelected);
                 int homeSends;
                 lock (run.State) { homeSends = run.State.Notes.Count(n => n.Kind == "setpushtoken"); run.State.Notes.Clear(); }

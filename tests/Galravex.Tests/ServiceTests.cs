@@ -43,7 +43,7 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 run.SignIn("bob@example.edu");
-                AccountTests.Shown<HomeViewModel>(run);
+                run.Showing<HomeViewModel>();
                 var svc = new UserService();
                 var user = Task.Run(() => svc.GetUserInfo()).Result;
                 Assert.Equal(("Bob Carter", "1"), (user.Name, user.CampusId));

@@ -16,14 +16,6 @@ namespace Galravex.Tests
 {
     public class ShareAndBadgeTests
     {
-        // Waits up to five seconds for what the app does after a pause of its own (a search, a delay).
-        static void Until(Func<bool> seen, string what)
-        {
-            for (int i = 0; i < 100 && !seen(); i++)
-                Thread.Sleep(50);
-            Assert.True(seen(), what);
-        }
-
         static PhoneBookEntry Entry(string name, string group, params string[] phones) => new PhoneBookEntry
         {
             Id = name,
@@ -40,7 +32,7 @@ namespace Galravex.Tests
             run.Start();
             run.SignIn("sam@example.edu");
             run.Tap("btnShare", 0);
-            Assert.IsType<PhoneBookViewModel>(run.ViewModel);
+            run.Showing<PhoneBookViewModel>();
             return run;
         }
 
@@ -52,11 +44,11 @@ namespace Galravex.Tests
                 Assert.Equal(new[] { "Alice Brown", "Bob Carter", "Chloe Diaz" }, Texts(run.Screen, "txtContactName"));
                 Assert.Equal("2", Texts(run.Screen, "txtContactsNeeded")[0]);
                 Phone.Type("edtxt_search", "bob");
-                Until(() => Texts(run.Screen, "txtContactName").SequenceEqual(new[] { "Bob Carter" }), "search by name");
+                AppRun.Until(() => Texts(run.Screen, "txtContactName").SequenceEqual(new[] { "Bob Carter" }), "search by name");
                 Phone.Type("edtxt_search", "0103");
-                Until(() => Texts(run.Screen, "txtContactName").SequenceEqual(new[] { "Chloe Diaz" }), "search by number");
+                AppRun.Until(() => Texts(run.Screen, "txtContactName").SequenceEqual(new[] { "Chloe Diaz" }), "search by number");
                 Phone.Type("edtxt_search", "");
-                Until(() => Texts(run.Screen, "txtContactName").Count == 3, "search cleared");
+                AppRun.Until(() => Texts(run.Screen, "txtContactName").Count == 3, "search cleared");
 
                 run.Tap("recyclerViewForContact", 2);
                 Assert.Equal("1", Texts(run.Screen, "txtContactsNeeded")[0]);
@@ -76,7 +68,7 @@ namespace Galravex.Tests
                 Assert.Contains("extra sms_body=\"Check Out \"Free Coffee with any Pastry\" in \"North State - Main Campus\"!", sms);
 
                 Phone.Back();
-                Until(() => run.Screen.Contains("#txtBadgeWonDeal \"Free Coffee with any Pastry\""), "the badge-won popup");
+                AppRun.Until(() => run.Screen.Contains("#txtBadgeWonDeal \"Free Coffee with any Pastry\""), "the badge-won popup");
                 var share = Assert.Single(run.State.Notes, n => n.Kind == "shareforbadge");
                 Assert.Equal("15550101,15550102", share.Fields["selected_contacts"]);
                 Assert.Contains("https://www.shopapp.example/north-state/deal/2", run.State.ByEmail("bob@example.edu").ShareUrls);
@@ -147,7 +139,7 @@ namespace Galravex.Tests
 
                 run.Tap("btnAddFriend", 0);
                 run.Answer("ok");
-                Until(() => Texts(run.Screen, "btnAddFriend").Count == 1 && run.Screen.Contains("[selected]  \"My Badges\"  #txtCount \"1\""), "the badge leaves the list");
+                AppRun.Until(() => Texts(run.Screen, "btnAddFriend").Count == 1 && run.Screen.Contains("[selected]  \"My Badges\"  #txtCount \"1\""), "the badge leaves the list");
                 Assert.True(first.Redeemed);
                 Assert.Single(run.State.AllBadges, b => b.Redeemed);
             }

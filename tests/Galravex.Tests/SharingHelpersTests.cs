@@ -24,7 +24,7 @@ namespace Galravex.Tests
         {
             run.SignIn("sam@example.edu");
             run.Tap("dealsRecyclerView", 0);
-            return Assert.IsType<DealDetailViewModel>(run.ViewModel);
+            return run.Showing<DealDetailViewModel>();
         }
 
         [Fact]
@@ -36,7 +36,7 @@ namespace Galravex.Tests
                 var helper = Phone.Invoke(() => new ShareDialogHelper(Phone.Foreground, vm));
                 Phone.Invoke(() => helper.ShowShareDialog(Phone.Foreground));
                 run.Tap("ShareOnServer");
-                Assert.Same(vm.Deal, Assert.IsType<PhoneBookViewModel>(run.ViewModel).Deal);
+                Assert.Same(vm.Deal, run.Showing<PhoneBookViewModel>().Deal);
 
                 Phone.Invoke(() => helper.PostStatusUpdate());
                 Assert.Equal("Share on Facebook (web)", run.Dialog().Title);

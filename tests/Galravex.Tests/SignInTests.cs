@@ -11,9 +11,9 @@ namespace Galravex.Tests
     public class SignInTests
     {
         // Runs an action on the view model shown, on the UI thread, as the platform's views do.
-        internal static void OnShown<T>(AppRun run, Action<T> action)
+        internal static void OnShown<T>(AppRun run, Action<T> action) where T : class
         {
-            var vm = Assert.IsType<T>(run.ViewModel);
+            var vm = run.Showing<T>();
             Phone.Invoke(() => action(vm));
             run.Settle();
         }
@@ -35,9 +35,9 @@ namespace Galravex.Tests
         {
             using (var run = new AppRun())
             {
-                Assert.IsType<LoginViewModel>(run.ViewModel);
+                run.Showing<LoginViewModel>();
                 run.SignIn("sam@example.edu");
-                Assert.IsType<HomeViewModel>(run.ViewModel);
+                run.Showing<HomeViewModel>();
                 StandIn.Droid.Phone.Stop();
                 run.Start();
                 Assert.Contains("HomeView", run.Screen);
@@ -50,20 +50,20 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 run.SignIn("nina@example.edu");
-                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                run.Showing<CampusListViewModel>();
             }
             using (var run = new AppRun())
             {
                 Member(run, "bob@example.edu").acceptPrivacyPolicy = false;
                 run.SignIn("bob@example.edu");
-                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+                run.Showing<PrivacyViewModel>();
             }
             using (var run = new AppRun())
             {
                 Member(run, "bob@example.edu").mobNum = null;
                 Member(run, "bob@example.edu").acceptPrivacyPolicy = false;
                 run.SignIn("bob@example.edu");
-                Assert.Equal("bob@example.edu", Assert.IsType<UserDetailSetupViewModel>(run.ViewModel).User.Email);
+                Assert.Equal("bob@example.edu", run.Showing<UserDetailSetupViewModel>().User.Email);
             }
         }
 
@@ -83,7 +83,7 @@ namespace Galravex.Tests
 
                 run.SignIn("sam@example.edu", "wrong-one1");
                 Assert.Contains("These credentials do not match our records.", Alert(run));
-                Assert.IsType<LoginViewModel>(run.ViewModel);
+                run.Showing<LoginViewModel>();
 
                 run.SignIn("carol@example.edu");
                 Assert.Contains("Please verify your e-mail address carol@example.edu", Alert(run, "ok"));
@@ -98,7 +98,7 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 run.Run("SignUp");
-                Assert.IsType<RegistrationViewModel>(run.ViewModel);
+                run.Showing<RegistrationViewModel>();
                 run.Set("Name", "Ann Lee");
                 run.Set("Email", "ann@example.edu");
                 run.Set("Password", "abcd1234");
@@ -108,7 +108,7 @@ namespace Galravex.Tests
                 Assert.Contains("Thank you for registering", Alert(run));
                 var ann = Member(run, "ann@example.edu");
                 Assert.Equal(("Ann Lee", "abcd1234", "5550199"), (ann.name, ann.password, ann.mobNum));
-                Assert.IsType<PrivacyViewModel>(run.ViewModel);
+                run.Showing<PrivacyViewModel>();
                 Assert.Equal("ann@example.edu", CyveTix.App.User.Email);
             }
         }
@@ -151,7 +151,7 @@ namespace Galravex.Tests
                 run.Run("ResetPassword");
                 Assert.Contains("We have e-mailed your password reset link!", Alert(run));
                 Assert.Contains("[mail to bob@example.edu] A password reset was requested for your account.", run.State.Outbox);
-                Assert.IsType<LoginViewModel>(run.ViewModel);
+                run.Showing<LoginViewModel>();
             }
         }
 
@@ -163,7 +163,7 @@ namespace Galravex.Tests
                 run.Run("GoogleLogin");
                 Assert.Equal("chooser", run.Dialog().Kind);
                 run.Answer("nina@example.edu Nina Social");
-                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                run.Showing<CampusListViewModel>();
                 Assert.NotNull(Member(run, "nina@example.edu").googleUserId);
                 Assert.Equal("nina@example.edu", CyveTix.App.User.Email);
             }
@@ -173,7 +173,7 @@ namespace Galravex.Tests
                 run.Answer("gus@example.edu Gus Green");
                 var gus = Member(run, "gus@example.edu");
                 Assert.Equal("Gus Green", gus.name);
-                Assert.Equal(gus.googleUserId, Assert.IsType<UserDetailSetupViewModel>(run.ViewModel).User.GoogleUserId);
+                Assert.Equal(gus.googleUserId, run.Showing<UserDetailSetupViewModel>().User.GoogleUserId);
             }
         }
 
@@ -183,32 +183,32 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-2001", "Nina Social", "nina@example.edu", null));
-                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                run.Showing<CampusListViewModel>();
                 Assert.Equal(3, CyveTix.App.User.id);
             }
             using (var run = new AppRun())
             {
                 OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-3001", "Finn Fox", "finn@example.edu", "05/06/2002"));
                 Assert.Equal(("fb-3001", "2002-05-06"), (Member(run, "finn@example.edu").facebookUId, Member(run, "finn@example.edu").birthdate));
-                Assert.IsType<UserDetailSetupViewModel>(run.ViewModel);
+                run.Showing<UserDetailSetupViewModel>();
             }
             using (var run = new AppRun())
             {
                 OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-3002", "No Mail", null, null));
-                Assert.Equal("fb-3002", Assert.IsType<UserDetailSetupViewModel>(run.ViewModel).User.FacebookUId);
+                Assert.Equal("fb-3002", run.Showing<UserDetailSetupViewModel>().User.FacebookUId);
                 lock (run.State) Assert.DoesNotContain(run.State.Members, m => m.facebookUId == "fb-3002");
             }
             using (var run = new AppRun())
             {
                 OnShown<LoginViewModel>(run, vm => vm.LogInByAppleSignIn(new AppleUser { UserIdentifier = "apple-2001", Email = "nina@example.edu" }, null));
-                Assert.IsType<CampusListViewModel>(run.ViewModel);
+                run.Showing<CampusListViewModel>();
                 Assert.Equal(3, CyveTix.App.User.id);
             }
             using (var run = new AppRun())
             {
                 OnShown<LoginViewModel>(run, vm => vm.LogInByAppleSignIn(new AppleUser { UserIdentifier = "apple-3001", Email = "ada@example.edu", FullName = "Ada Apple", IdentityToken = "jwt" }, null));
                 Assert.Equal("apple-3001", Member(run, "ada@example.edu").appleUserIdentifire);
-                Assert.IsType<UserDetailSetupViewModel>(run.ViewModel);
+                run.Showing<UserDetailSetupViewModel>();
             }
         }
     }
