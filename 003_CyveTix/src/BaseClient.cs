@@ -115,7 +115,7 @@ namespace CyveTix
                         request.AddOrUpdateParameter("Authorization", "Bearer " + CrossSecureStorage.Current.GetValue("Token"), RestSharp.Portable.ParameterType.HttpHeader);
                     }
 
-                    await ExecuteGet<T>(request);
+                    return await ExecuteGet<T>(request, false);
                 }
             }
 

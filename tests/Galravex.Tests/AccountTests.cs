@@ -224,6 +224,9 @@ namespace Galravex.Tests
                 Assert.Equal("User detail updated successfully", Alert(run));
                 Assert.Equal("Sam Again", run.State.ByEmail("sam@example.edu").name);
                 Assert.Equal("Sam Again", Cached().Name);
+                Thread.Sleep(2500); // then a GET: the campus list
+                Drawer(run, 1);
+                Assert.NotEmpty(run.Showing<CampusListViewModel>().University.Campuses);
             }
         }
 
