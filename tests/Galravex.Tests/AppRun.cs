@@ -36,8 +36,11 @@ namespace Galravex.Tests
             Phone.Stop();
             while (StandIn.Screen.Current != null)
                 StandIn.Screen.Answer("cancel");
-            if (Directory.Exists(home))
-                Directory.Delete(home, true);
+            for (int i = 0; Directory.Exists(home); i++)
+            {
+                try { Directory.Delete(home, true); }
+                catch (IOException) when (i < 20) { System.Threading.Thread.Sleep(100); } // the last run's app may still write its log
+            }
             Directory.CreateDirectory(home);
             lock (shown) shown.Clear();
             Server = ShopApiServer.Start("http://127.0.0.1:0", null, tokenLifetime);
@@ -123,6 +126,8 @@ namespace Galravex.Tests
             Set("UserName", email);
             Set("Password", password);
             Run("SignIn");
+            for (int i = 0; i < 50 && ViewModel is CyveTix.ViewModels.LoginViewModel && StandIn.Screen.Current == null; i++)
+                Settle(); // until the next view or an alert
         }
 
         public void Dispose()
