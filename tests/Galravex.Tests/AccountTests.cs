@@ -17,9 +17,6 @@ namespace Galravex.Tests
 {
     public class AccountTests
     {
-        // The member the app keeps on the phone (null once signed out).
-        internal static User Cached() => Phone.Invoke(() => RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath()));
-
         // Opens the drawer and taps a row: 0 header, 1 campus, 2 password, 3 walkthrough, 4 support, 5 sign out.
         static void Drawer(AppRun run, int row)
         {
@@ -84,7 +81,7 @@ namespace Galravex.Tests
                 run.Showing<HomeViewModel>();
                 var m = run.State.ByEmail("sam@example.edu");
                 Assert.Equal(("Sam Quinn", "2002-05-06"), (m.name, m.birthdate));
-                Assert.Equal("Sam Quinn", Cached().Name);
+                Assert.Equal("Sam Quinn", AppRun.Cached().Name);
             }
         }
 
@@ -180,7 +177,7 @@ namespace Galravex.Tests
                 run.Run("LogOut");
                 run.Answer("ok");
                 run.Showing<LoginViewModel>();
-                Assert.Null(Cached());
+                Assert.Null(AppRun.Cached());
             }
         }
 
@@ -195,12 +192,12 @@ namespace Galravex.Tests
                 run.Answer("cancel");
                 run.Showing<HomeViewModel>();
                 Assert.True(run.State.Tokens.ContainsKey(token));
-                Assert.NotNull(Cached());
+                Assert.NotNull(AppRun.Cached());
                 Drawer(run, 5);
                 run.Answer("ok");
                 run.Showing<LoginViewModel>();
                 Assert.False(run.State.Tokens.ContainsKey(token));
-                Assert.Null(Cached());
+                Assert.Null(AppRun.Cached());
                 Phone.Invoke(() =>
                 {
                     foreach (var key in new[] { "Token", "Username_Key", "Password_Key" })
@@ -223,7 +220,7 @@ namespace Galravex.Tests
                 run.Run("SaveUser");
                 Assert.Equal("User detail updated successfully", Alert(run));
                 Assert.Equal("Sam Again", run.State.ByEmail("sam@example.edu").name);
-                Assert.Equal("Sam Again", Cached().Name);
+                Assert.Equal("Sam Again", AppRun.Cached().Name);
                 Thread.Sleep(2500); // then a GET: the campus list
                 Drawer(run, 1);
                 Assert.NotEmpty(run.Showing<CampusListViewModel>().University.Campuses);
@@ -242,7 +239,7 @@ namespace Galravex.Tests
                 Assert.True(Settings.IsCurrentUserInActive);
                 Phone.Back(); run.Settle();
                 run.Showing<LoginViewModel>();
-                Assert.Null(Cached());
+                Assert.Null(AppRun.Cached());
                 Assert.False(Settings.IsCurrentUserInActive);
             }
         }

@@ -64,6 +64,9 @@ namespace Galravex.Tests
 
         public object ViewModel => Phone.ShownViewModel;
 
+        // The member the app keeps on the phone (null once signed out).
+        public static CyveTix.Model.User Cached() => Phone.Invoke(() => CyveTix.RSCommonUtility.DeserializedModelFromDisk<CyveTix.Model.User>(CyveTix.Constants.CachedLoginViewModelPath()));
+
         // The shown view model, once it is a T (a settle may end before the app's next navigation).
         public T Showing<T>() where T : class
         {
@@ -130,9 +133,13 @@ namespace Galravex.Tests
                 Settle(); // until the next view or an alert
         }
 
+        // Lets the app finish what it started (a late alert would open in the next run), then stops it and the server.
         public void Dispose()
         {
+            Phone.WaitIdle(TimeSpan.FromSeconds(10));
             Phone.Stop();
+            while (StandIn.Screen.Current != null)
+                StandIn.Screen.Answer("cancel");
             Server.StopAsync().Wait();
         }
     }

@@ -10,8 +10,6 @@ namespace Galravex.Tests
 {
     public class OnboardingTests
     {
-        static User Cached() => Phone.Invoke(() => CyveTix.RSCommonUtility.DeserializedModelFromDisk<User>(CyveTix.Constants.CachedLoginViewModelPath()));
-
         [Fact]
         public void DetailsSetupUpdatesTheProfileThenShowsPrivacy()
         {
@@ -24,7 +22,7 @@ namespace Galravex.Tests
                 run.Run("Done");
                 Assert.Equal(("5550177", "Bob C."), (Member(run, "bob@example.edu").mobNum, Member(run, "bob@example.edu").name));
                 run.Showing<PrivacyViewModel>();
-                Assert.Equal("5550177", Cached().MobNum);
+                Assert.Equal("5550177", AppRun.Cached().MobNum);
             }
         }
 
@@ -48,7 +46,7 @@ namespace Galravex.Tests
                 run.SignIn("bob@example.edu");
                 run.Run("Close", "false");
                 run.Showing<LoginViewModel>();
-                Assert.Null(Cached());
+                Assert.Null(AppRun.Cached());
                 Assert.Equal("", Phone.Invoke(() => Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("Token", "")));
             }
         }
@@ -63,7 +61,7 @@ namespace Galravex.Tests
                 run.Run("AgreeClick");
                 var campuses = run.Showing<CampusListViewModel>();
                 Assert.True(campuses.IsFromPrivacy);
-                Assert.True(Cached().AcceptPrivacyPolicy);
+                Assert.True(AppRun.Cached().AcceptPrivacyPolicy);
                 Assert.True(CyveTix.App.User.AcceptPrivacyPolicy);
 
                 Assert.Equal(new[] { "North State - Main Campus", "North State - Riverside" }, campuses.University.Campuses.Select(c => c.Name));
@@ -73,7 +71,7 @@ namespace Galravex.Tests
                 run.Run("CampusClick", "2");
                 run.Run("DoneClick");
                 Assert.Equal(2, Member(run, "nina@example.edu").campusId);
-                Assert.Equal("2", Cached().CampusId);
+                Assert.Equal("2", AppRun.Cached().CampusId);
                 Assert.Equal("North State - Riverside", CyveTix.App.User.CampusName);
                 Assert.Equal("2", Sdk.Tags["Campus"]);
                 run.Showing<OnBoardingViewModel>();
