@@ -28,11 +28,9 @@ namespace Galravex.Droid
         {
             var view = inflater.Inflate(Resource.Layout.deal_list_fragment, container, false);
             var recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.dealsRecyclerView);
-            recyclerView.Adapter = new DealListAdapter((IMvxAndroidBindingContext)BindingContext)
-            {
-                ItemsSource = ViewModel.DealViews,
-                ItemClick = ViewModel.DealSelectedCommand
-            };
+            recyclerView.Adapter = new DealListAdapter((IMvxAndroidBindingContext)BindingContext);
+            recyclerView.ItemsSource = ViewModel.DealViews;
+            recyclerView.ItemClick = ViewModel.DealSelectedCommand;
             return view;
         }
 

@@ -23,7 +23,7 @@ namespace Galravex.Droid
             ioc.RegisterSingleton<IInternalStorage>(new InternalStorageManager());
             ioc.RegisterSingleton<IOneSignalService>(new GalravexOneSignalManager());
             ioc.RegisterSingleton<IGoogleManager>(new GalravexGoogleManager());
-            ioc.RegisterSingleton<IUserDialogs>(UserDialogs.Instance);
+            ioc.RegisterSingleton<IUserDialogs>(() => UserDialogs.Instance); // there once UserDialogs.Init has run
         }
     }
 }

@@ -5,7 +5,6 @@
  * to LoginViewModel).
  */
 using System.Net.NetworkInformation;
-using System.Reflection;
 using Acr.UserDialogs;
 using MvvmCross;
 using MvvmCross.ViewModels;
@@ -24,9 +23,9 @@ namespace CyveTix
         public static User User { get; set; }
 
         /// <summary>
-        /// The app's version, sent with analytics.
+        /// The app's version name, set by the platform's start and sent with analytics.
         /// </summary>
-        public static string _versionNumber = (Assembly.GetEntryAssembly() ?? typeof(App).Assembly).GetName().Version?.ToString();
+        public static string _versionNumber;
 
         #endregion
 

@@ -13,7 +13,7 @@ namespace Device
     public static class Program
     {
         const string Help =
-            "commands: screen | tap <view-id> [row] | type <view-id> <text> | set <property> <value> | run <command> [argument | listed item id]\n" +
+            "commands: screen | tap <view-id> [row] | type <view-id> [text] | set <property[.property]> [value] | run <command> [argument | listed item id]\n" +
             "          back | link <url> | push <dealId> <uniqueId> | quit    (an open dialog is answered by the next line: ok, cancel or the text)";
 
         static volatile bool busy;
@@ -63,11 +63,13 @@ namespace Device
                         case "tap":
                             done = rest != null && Tap(rest);
                             break;
-                        case "type":
-                            done = TwoArgs(rest, out var id, out var text) && Phone.Type(id, text);
+                        case "type": // with no text, the field is emptied
+                            TwoArgs(rest, out var id, out var text);
+                            done = id != null && Phone.Type(id, text ?? "");
                             break;
                         case "set":
-                            done = TwoArgs(rest, out var property, out var value) && Phone.Set(property, value);
+                            TwoArgs(rest, out var property, out var value);
+                            done = property != null && Phone.Set(property, value ?? "");
                             break;
                         case "run":
                             TwoArgs(rest, out var command, out var argument);

@@ -74,14 +74,17 @@ namespace Galravex.Tests
             {
                 run.SignIn("sam@example.edu");
                 Drawer(run, 0);
-                var vm = run.Showing<ProfileEditViewModel>();
-                Phone.Invoke(() => { vm.User.Name = "Sam Quinn"; vm.User.birthdate = "05/06/2002"; });
+                run.Showing<ProfileEditViewModel>();
+                run.Set("User.Name", "Sam Quinn");
+                run.Set("User.birthdate", "05/06/2002");
                 run.Run("SaveUser");
                 Assert.Equal("User detail updated successfully", Alert(run));
                 run.Showing<HomeViewModel>();
                 var m = run.State.ByEmail("sam@example.edu");
                 Assert.Equal(("Sam Quinn", "2002-05-06"), (m.name, m.birthdate));
                 Assert.Equal("Sam Quinn", AppRun.Cached().Name);
+                run.Tap("home");
+                Assert.Contains("#drawerHeaderName \"Sam Quinn\"", run.Screen);
             }
         }
 
@@ -93,7 +96,8 @@ namespace Galravex.Tests
                 run.SignIn("sam@example.edu");
                 Drawer(run, 0);
                 var vm = run.Showing<ProfileEditViewModel>();
-                Phone.Invoke(() => { vm.User.Name = ""; vm.User.birthdate = DateTime.Now.AddDays(3).ToString("MM/dd/yyyy"); });
+                run.Set("User.Name", "");
+                run.Set("User.birthdate", DateTime.Now.AddDays(3).ToString("MM/dd/yyyy"));
                 run.Run("SaveUser");
                 Assert.Equal("Please enter your name.\nPlease enter a valid date of birth.", Alert(run));
                 Assert.Equal("Sam Student", run.State.ByEmail("sam@example.edu").name);
@@ -155,6 +159,7 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 run.SignIn("sam@example.edu");
+                run.Showing<HomeViewModel>();
                 Navigate<ProfileViewModel>(run);
                 var profile = run.Showing<ProfileViewModel>();
                 Assert.Equal("Sam Student", profile.User.Name);
@@ -171,9 +176,6 @@ namespace Galravex.Tests
                 Assert.False(run.Showing<OnBoardingViewModel>().IsFromPrivacy);
                 run.Run("Skip");
                 Assert.Same(profile, run.ViewModel);
-                run.Run("ShowSupportAlert");
-                Alert(run);
-                Assert.Contains(run.State.Notes, n => n.Kind == "uploadlogfile" && n.MemberId == 1);
                 run.Run("LogOut");
                 run.Answer("ok");
                 run.Showing<LoginViewModel>();

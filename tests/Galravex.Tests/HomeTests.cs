@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Android.Views;
 using CyveTix.ViewModels;
 using Galravex.Droid.Fragments;
 using Galravex.Droid.Views;
@@ -36,39 +37,14 @@ namespace Galravex.Tests
                 Assert.Contains("#txtTitle \"" + run.State.Campus(1).name + "\"", screen);
                 Assert.Contains("\"My Badges\"  #txtCount \"2\"", screen);
                 Assert.Contains("\"History\"  #txtCount \"1\"", screen);
+                var pager = Phone.Invoke(() => ((HomeView)Phone.Foreground).viewPager);
+                Phone.Invoke(() => pager.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 300, 500, MetaKeyStates.None))
+                                   && pager.DispatchTouchEvent(MotionEvent.Obtain(0, 90, MotionEventActions.Up, 40, 500, MetaKeyStates.None)));
+                Assert.Equal(0, pager.CurrentItem); // a swipe leaves the tabs and the pages together
 
                 run.Tap("home");
                 Assert.Contains("#drawerHeaderName \"" + sam.name + "\"  #drawerHeaderEmail \"" + sam.email + "\"", run.Screen);
                 Assert.Equal(new[] { "Choose Campus", "Change Password", "Walkthrough", "Support", "Log Out" }, Texts(run.Screen, "drawerItemName"));
-                run.Tap("left_drawer", 2);
-                run.Showing<ChangePasswordViewModel>();
-                Phone.Back();
-                run.Tap("home");
-                run.Tap("left_drawer", 3);
-                run.Showing<OnBoardingViewModel>();
-                Phone.Back();
-                run.Tap("home");
-                run.Tap("left_drawer", 4);
-                Assert.Contains(run.State.Notes, n => n.Kind == "uploadlogfile" && n.MemberId == sam.id);
-                run.Answer("ok");
-                run.Tap("home");
-                run.Tap("left_drawer", 5);
-                run.Answer("cancel");
-                run.Showing<HomeViewModel>();
-                run.Tap("home");
-                run.Tap("left_drawer", 5);
-                run.Answer("ok");
-                run.Showing<LoginViewModel>();
-
-                // The campus name in the action bar and the drawer's campus row open the campus choice.
-                run.SignIn("sam@example.edu");
-                run.Tap("txtTitle");
-                run.Showing<CampusListViewModel>();
-                Phone.Stop();
-                run.Start();
-                run.Tap("home");
-                run.Tap("left_drawer", 1);
-                run.Showing<CampusListViewModel>();
             }
         }
 

@@ -1,5 +1,4 @@
 // Jobs 8 to 11 of issue 7: deals shared with the member, opening by a link, a push notification, support.
-using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
 using Android.Preferences;
@@ -8,7 +7,6 @@ using CyveTix.Interfaces;
 using CyveTix.Model;
 using CyveTix.ViewModels;
 using MvvmCross;
-using MvvmCross.Plugin.Messenger;
 using StandIn.Droid;
 using Xunit;
 
@@ -82,7 +80,7 @@ namespace Galravex.Tests
                 Assert.Equal("https://x.shopapp.example/c/deal/12", Prefs.GetString("sharemsgurl", null));
                 Assert.Equal("12", Prefs.GetString("dealId", null));
                 Assert.False(Prefs.GetBoolean("IsAppOpenedByClickOfNotification", true));
-                Assert.Contains("event_name=applaunch,event_detail=appicontap", Notes(run, "setanalytics"));
+                Assert.Contains("event_name=applaunch,event_detail=appicontap,app_version=1.0", Notes(run, "setanalytics")); // the manifest's versionName
 
                 Phone.Stop(); // the app is not running: the link starts HomeView
                 Assert.True(Phone.Link("https://x.shopapp.example/c/event/5"));
@@ -93,37 +91,23 @@ namespace Galravex.Tests
             }
         }
 
-        public static List<MvxMessage> Listen<T>() where T : MvxMessage
-        {
-            var got = new List<MvxMessage>();
-            Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<T>(m => { lock (got) got.Add(m); }, MvxReference.Strong);
-            return got;
-        }
-
         [Fact]
-        public void APushIsReportedKeptAndPublishedAndNavigateToDealOpensTheDeal()
+        public void ATappedPushIsReportedKeptAndOpensItsDealFromTheDealsTab()
         {
             using (var run = new AppRun())
             {
                 run.SignIn("sam@example.edu");
-                var type = typeof(Galravex.Droid.Resource).Assembly.GetType("Galravex.Droid.Message.NotificationOpenedMessage");
-                var got = (List<MvxMessage>)typeof(LinkPushSupportTests).GetMethod("Listen").MakeGenericMethod(type).Invoke(null, null);
-
+                run.Tap("tabs", 1);
                 Assert.True(Phone.Push("3", "u-77"));
                 run.Settle();
 
+                Assert.Equal(3, run.Showing<DealDetailViewModel>().Deal.id);
                 Assert.Contains("deal_id=3,unique_id=u-77", Notes(run, "notificationopen"));
                 Assert.Equal("3", Prefs.GetString("dealId", null));
                 Assert.Equal("u-77", Prefs.GetString("uniqueId", null));
                 Assert.True(Prefs.GetBoolean("IsAppOpenedByClickOfNotification", false));
-                Assert.Single(got);
                 Assert.Equal(Sdk.PlayerId, Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("PlayerId"));
                 Assert.Equal("1", Sdk.Tags["Campus"]);
-
-                run.Tap("tabs", 1);
-                Phone.Invoke(() => Mvx.IoCProvider.Resolve<IOneSignalService>().NavigateToDeal(3));
-                run.Settle();
-                Assert.Equal(3, run.Showing<DealDetailViewModel>().Deal.id);
                 Phone.Back();
                 run.Settle();
                 Assert.Contains("TabView 0 [selected]", run.Screen);

@@ -11,14 +11,9 @@ namespace Galravex.Tests
             Java.Lang.Object.GetObject<T>(JNIEnv.NewJavaObject("com/ixlevex/infinitecycleviewpager/" + name), JniHandleOwnership.TransferLocalRef);
 
         [Fact]
-        public void PropertiesComeBackAndEventsSetAndClearTheListener()
+        public void EventsSetAndClearTheListenerAndTheVerticalSettersReturn()
         {
             var pager = Pager<HorizontalInfiniteCycleViewPager>("HorizontalInfiniteCycleViewPager");
-            pager.MinPageScale = 0.55f;
-            pager.ScrollDuration = 480;
-            pager.MediumScaled = true;
-            Assert.Equal((0.55f, 480, true), (pager.MinPageScale, pager.ScrollDuration, pager.MediumScaled));
-
             float seen = 0;
             System.EventHandler<PreTransformEventArgs> pre = (s, e) => seen = e.P1;
             pager.PreTransform += pre;

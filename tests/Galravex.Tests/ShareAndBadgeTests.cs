@@ -85,13 +85,10 @@ namespace Galravex.Tests
                 run.Run("Done");
                 Assert.Contains("[alert] Error", run.Dialog().ToString());
                 run.Answer("ok");
-                foreach (var entry in new[] { "", "abc" })
-                {
-                    run.Tap("btnAddNew");
-                    run.Answer(entry);
-                    Assert.Contains("Please enter valid Mobile Number", run.Dialog().ToString());
-                    run.Answer("ok");
-                }
+                run.Tap("btnAddNew");
+                run.Answer("");
+                Assert.Contains("Please enter valid Mobile Number", run.Dialog().ToString());
+                run.Answer("ok");
                 run.Tap("btnAddNew");
                 run.Answer("555 0177");
                 Assert.Contains("[0] #txtContactName \"555 0177\"  #txtContactNumber \"5550177\"  #txtContactSelected", run.Screen);

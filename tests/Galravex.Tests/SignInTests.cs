@@ -36,6 +36,7 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 run.Showing<LoginViewModel>();
+                Assert.Equal("1.0", StandIn.Droid.Phone.Invoke(() => CyveTix.Helpers.Settings.CurrentAppVersionName)); // sent with the sign-in
                 run.SignIn("sam@example.edu");
                 run.Showing<HomeViewModel>();
                 StandIn.Droid.Phone.Stop();

@@ -26,10 +26,8 @@ namespace Galravex.Droid.Fragments
             var view = inflater.Inflate(Resource.Layout.badge_list_fragment, container, false);
             _txtNoRecord = view.FindViewById<TextView>(Resource.Id.txtNoRecord);
             var recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.badgesRecyclerView);
-            recyclerView.Adapter = new BadgesAdapter((IMvxAndroidBindingContext)BindingContext, Badges, Activity)
-            {
-                ItemsSource = Badges
-            };
+            recyclerView.Adapter = new BadgesAdapter((IMvxAndroidBindingContext)BindingContext, Badges, Activity);
+            recyclerView.ItemsSource = Badges;
             Badges.CollectionChanged += Badges_CollectionChanged;
             ShowNoRecord();
             return view;

@@ -3,7 +3,7 @@
  * badge-history and favourite pages, plus a side drawer whose row positions are passed to the view
  * model for navigation. OnCreate wires services, the action bar, drawer, pager, tabs and the
  * Facebook share dialog; the drawer, tabs and pager exist only when the view model has a user, so
- * later handlers null-check them. OnResume subscribes to tab-selection and badge-update messages
+ * later handlers null-check them. OnResume subscribes to tab-selection, badge-update and push-opened messages
  * and OnPause removes them, so the handlers run only while the screen is in front. A deal or event
  * link that opened the activity is stored in shared preferences on resume and then cleared from
  * the intent.
@@ -26,6 +26,7 @@ using Newtonsoft.Json;
 using Galravex.Droid.Adapters;
 using Galravex.Droid.Fragments;
 using Galravex.Droid.Helpers;
+using Galravex.Droid.Message;
 using Galravex.Droid.service;
 using Galravex.Droid.Views;
 using Galravex.Droid.Views.CustomControl;
@@ -100,6 +101,7 @@ namespace Galravex.Droid.Views
         // subscriptions.
         private MvvmCross.Plugin.Messenger.MvxSubscriptionToken _setSelectedTabIndexmessengerToken;
         private MvvmCross.Plugin.Messenger.MvxSubscriptionToken _messengerToken;
+        private MvvmCross.Plugin.Messenger.MvxSubscriptionToken _notificationOpenedToken;
         MvvmCross.Plugin.Messenger.IMvxMessenger messenger;
 
         protected Android.Net.Uri fileUri;
@@ -224,7 +226,7 @@ namespace Galravex.Droid.Views
             shareDialog.RegisterCallback(callbackManager, shareCallback);
         }
 
-        // Removing both subscriptions here pairs with OnResume creating them, so each resume
+        // Removing the subscriptions here pairs with OnResume creating them, so each resume
         // leaves exactly one handler of each kind; the null checks cover a pause before any
         // resume.
         protected override void OnPause()
@@ -234,6 +236,14 @@ namespace Galravex.Droid.Views
                 messenger.Unsubscribe<SetSelectedTabIndex>(_setSelectedTabIndexmessengerToken);
             if (_messengerToken != null)
                 messenger.Unsubscribe<BadgeUpdateMessage>(_messengerToken);
+            if (_notificationOpenedToken != null)
+                messenger.Unsubscribe<NotificationOpenedMessage>(_notificationOpenedToken);
+        }
+
+        // A tapped push notification opens its deal from the deals tab.
+        private void NotificationOpened(NotificationOpenedMessage obj)
+        {
+            Mvx.IoCProvider.Resolve<IOneSignalService>().NavigateToDeal(Convert.ToInt32(obj.Result.notification.payload.additionalData["dealId"]));
         }
 
         // The message content is not read; the pager always returns to the first tab.
@@ -391,9 +401,10 @@ namespace Galravex.Droid.Views
         protected override void OnResume()
         {
             MyTownText.Visibility = ViewStates.Visible;
-            // Both subscriptions deliver on the main thread because both handlers change views.
+            // All subscriptions deliver on the main thread because their handlers change views.
             _setSelectedTabIndexmessengerToken = messenger.SubscribeOnMainThread<SetSelectedTabIndex>(SetSelectedTabIndexBasedOnBadgeCount);
             _messengerToken = messenger.SubscribeOnMainThread<BadgeUpdateMessage>(UpdateBadgeCount);
+            _notificationOpenedToken = messenger.SubscribeOnMainThread<NotificationOpenedMessage>(NotificationOpened);
             // allTabs is null when no user was present in OnCreate.
             if (allTabs != null)
             {

@@ -337,6 +337,19 @@ namespace AndroidX.ViewPager.Widget
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
 
+        // A horizontal drag (down, then up further than a touch slop) turns to the next or previous page.
+        const float TouchSlop = 8;
+        float downX;
+
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Down)
+                downX = e.GetX();
+            else if (e.Action == MotionEventActions.Up && Math.Abs(e.GetX() - downX) > TouchSlop)
+                SetCurrentItem(currentItem + (e.GetX() < downX ? 1 : -1), true);
+            return true;
+        }
+
         public int OffscreenPageLimit
         {
             get => offscreenPageLimit;

@@ -1,5 +1,5 @@
 // Stand-in for the Android side of MvvmCross: the AppCompat activity and support fragment bases that hold a
-// view model (and run its lifecycle as MvvmCross does), the RecyclerView parts, the Android setup, the
+// view model (and run its lifecycle as MvvmCross does), the RecyclerView parts, the Android setup and splash screen, the
 // view presenter (XViewModel -> XView activity; a view model without a view is shown as it is), the
 // main-thread dispatcher and the current top activity.
 using System;
@@ -271,13 +271,15 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
     public abstract class MvxAppCompatSetup<TApplication> : MvvmCross.Core.MvxSetup where TApplication : MvxApplication
     {
         static readonly object gate = new object();
+        static bool initialized;
 
-        public static bool IsInitialized { get; private set; }
-
-        public virtual void Initialize()
+        // Once per process (a launcher started again finds it done); the splash screen runs it.
+        internal void EnsureInitialized()
         {
             lock (gate)
             {
+                if (initialized)
+                    return;
                 var ioc = Mvx.IoCProvider;
                 ioc.RegisterSingleton<IMvxMainThreadDispatcher>(new MvxAndroidMainThreadDispatcher());
                 ioc.RegisterSingleton<IMvxAndroidCurrentTopActivity>(new MvxAndroidCurrentTopActivity());
@@ -293,16 +295,8 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
                 var app = (TApplication)ioc.IoCConstruct(typeof(TApplication));
                 app.Initialize();
                 InitializeLastChance();
-                IsInitialized = true;
+                initialized = true;
             }
-        }
-
-        // Initializes once per process (a launcher started again finds it done).
-        public void EnsureInitialized()
-        {
-            lock (gate)
-                if (!IsInitialized)
-                    Initialize();
         }
 
         protected virtual void InitializeFirstChance() { }
@@ -314,6 +308,40 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
         protected virtual void FillValueConverters(IMvxValueConverterRegistry registry) => (registry as MvxValueConverterRegistry)?.Fill(ValueConverterAssemblies);
 
         protected virtual IMvxViewPresenter CreateViewPresenter() => new MvxAndroidViewPresenter();
+    }
+
+    // The launcher activity MvvmCross starts an app from: sets MvvmCross up with the app's setup (once per
+    // process), shows its layout if it has one, and runs the app's start once it is in front.
+    public abstract class MvxSplashScreenAppCompatActivity : MvxAppCompatActivity
+    {
+        protected const int NoContent = 0;
+        readonly int resourceId;
+
+        protected MvxSplashScreenAppCompatActivity(int resourceId = NoContent) { this.resourceId = resourceId; }
+
+        internal abstract void InitializeSetup();
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            InitializeSetup();
+            base.OnCreate(bundle);
+            if (resourceId != NoContent)
+                SetContentView(resourceId);
+        }
+
+        protected override async void OnResume()
+        {
+            base.OnResume();
+            await Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync();
+        }
+    }
+
+    public abstract class MvxSplashScreenAppCompatActivity<TMvxAndroidSetup, TApplication> : MvxSplashScreenAppCompatActivity
+        where TMvxAndroidSetup : MvxAppCompatSetup<TApplication>, new() where TApplication : MvxApplication, new()
+    {
+        protected MvxSplashScreenAppCompatActivity(int resourceId = NoContent) : base(resourceId) { }
+
+        internal override void InitializeSetup() => new TMvxAndroidSetup().EnsureInitialized();
     }
 }
 
@@ -441,18 +469,24 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
             Adapter = new MvxRecyclerAdapter(bindingContext ?? new MvxAndroidBindingContext(context, null)) { ItemTemplateId = AppResources.Ref(template) };
         }
 
+        // A new adapter takes over the old one's items, item template and item click, as MvvmCross's setter does.
         public new IMvxRecyclerAdapter Adapter
         {
             get => GetAdapter() as IMvxRecyclerAdapter;
             set
             {
                 var old = Adapter;
+                if (old == value)
+                    return;
                 if (old != null && value != null)
                 {
-                    if (value.ItemTemplateId == 0) value.ItemTemplateId = old.ItemTemplateId;
-                    if (value.ItemClick == null) value.ItemClick = old.ItemClick;
+                    value.ItemsSource = old.ItemsSource;
+                    value.ItemTemplateId = old.ItemTemplateId;
+                    value.ItemClick = old.ItemClick;
                 }
                 SetAdapter(value as Adapter);
+                if (old != null)
+                    old.ItemsSource = null;
             }
         }
 

@@ -410,7 +410,7 @@ namespace Android.Content.PM
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
             if (packageName == AppResources.PackageName)
-                return new PackageInfo { PackageName = packageName, VersionName = "1.0", VersionCode = 1 };
+                return new PackageInfo { PackageName = packageName, VersionName = AppResources.Manifest?.Attribute(System.Xml.Linq.XName.Get("versionName", Android.Views.LayoutInflater.AndroidNs))?.Value };
             if (Installed.Contains(packageName))
                 return new PackageInfo { PackageName = packageName, VersionName = "1.0", VersionCode = 1 };
             throw new NameNotFoundException(packageName);

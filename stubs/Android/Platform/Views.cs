@@ -30,6 +30,27 @@ namespace Android.Views
     {
     }
 
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
+
+    [Flags]
+    public enum MetaKeyStates { None = 0 }
+
+    // A touch on the screen at (x, y).
+    public sealed class MotionEvent : Java.Lang.Object
+    {
+        readonly float x, y;
+
+        MotionEvent(MotionEventActions action, float x, float y) { Action = action; this.x = x; this.y = y; }
+
+        public MotionEventActions Action { get; }
+
+        public float GetX() => x;
+
+        public float GetY() => y;
+
+        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState) => new MotionEvent(action, x, y);
+    }
+
     public class View : Java.Lang.Object
     {
         IOnClickListener clickListener;
@@ -107,6 +128,11 @@ namespace Android.Views
 
         internal bool HasClickHandler => clickListener != null || Click != null;
 
+        // A touch reaches the view (the stand-in has no geometry to pass it on to a child by).
+        public virtual bool DispatchTouchEvent(MotionEvent e) => OnTouchEvent(e);
+
+        public virtual bool OnTouchEvent(MotionEvent e) => false;
+
         public bool RequestFocus()
         {
             if (IsFocused || !Focusable)
@@ -173,6 +199,8 @@ namespace Android.Views
         protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int ChildCount => children.Count;
+
+        public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
         public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 

@@ -34,16 +34,22 @@ namespace Plugin.CurrentActivity
     public interface ICurrentActivity
     {
         Activity Activity { get; }
+
+        void Init(Activity activity, Bundle bundle);
     }
 
     public static class CrossCurrentActivity
     {
         public static ICurrentActivity Current { get; } = new CurrentActivityImplementation();
 
-        // The activity in front on the phone.
+        // The activity in front on the phone, followed once Init has run (null before).
         class CurrentActivityImplementation : ICurrentActivity
         {
-            public Activity Activity => StandIn.Droid.Phone.Foreground;
+            bool following;
+
+            public Activity Activity => following ? StandIn.Droid.Phone.Foreground : null;
+
+            public void Init(Activity activity, Bundle bundle) => following = true;
         }
     }
 }

@@ -742,14 +742,17 @@ namespace StandIn.Droid
             vm?.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
                 .OrderBy(p => p.Name == name ? 0 : 1).FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
 
-        // Sets a property of the shown view model from text.
+        // Sets a property of the shown view model from text; a dotted path reaches into it (User.Name).
         public static bool Set(string property, string value) => Invoke(() =>
         {
-            var vm = ShownViewModel;
-            var p = Member(vm, property);
+            object target = ShownViewModel;
+            var path = property.Split('.');
+            foreach (var name in path.Take(path.Length - 1))
+                target = Member(target, name)?.GetValue(target);
+            var p = Member(target, path.Last());
             if (p == null || !p.CanWrite)
                 return false;
-            p.SetValue(vm, ConvertText(value, p.PropertyType));
+            p.SetValue(target, ConvertText(value, p.PropertyType));
             return true;
         });
 

@@ -169,18 +169,24 @@ namespace StandIn.Droid
             return id;
         }
 
-        // The app's package name, from the manifest copied to the output (else the Resource class's namespace).
-        public static string PackageName
+        // The app's manifest copied to the output (its root element), or null.
+        public static XElement Manifest
         {
             get
             {
                 var manifest = Path.Combine(AppContext.BaseDirectory, "Properties", "AndroidManifest.xml");
-                if (File.Exists(manifest))
-                {
-                    var p = XDocument.Load(manifest).Root.Attribute("package")?.Value;
-                    if (!string.IsNullOrEmpty(p))
-                        return p;
-                }
+                return File.Exists(manifest) ? XDocument.Load(manifest).Root : null;
+            }
+        }
+
+        // The app's package name, from the manifest (else the Resource class's namespace).
+        public static string PackageName
+        {
+            get
+            {
+                var p = Manifest?.Attribute("package")?.Value;
+                if (!string.IsNullOrEmpty(p))
+                    return p;
                 Load();
                 return ResourceClass?.Namespace?.ToLowerInvariant() ?? "app";
             }

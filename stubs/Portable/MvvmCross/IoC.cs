@@ -62,10 +62,12 @@ namespace MvvmCross.IoC
             lock (_resolvers) _resolvers[type] = resolver;
         }
 
+        // Creates on the first resolve; a creation that throws is tried again on the next.
         static Func<object> Once(Func<object> create)
         {
-            var lazy = new Lazy<object>(create, System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
-            return () => lazy.Value;
+            object value = null;
+            var gate = new object();
+            return () => { lock (gate) return value ??= create(); };
         }
 
         public void RegisterSingleton<TInterface>(TInterface instance) where TInterface : class

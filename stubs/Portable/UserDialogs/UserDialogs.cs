@@ -66,17 +66,18 @@ namespace Acr.UserDialogs
 
     public static class UserDialogs
     {
-        static Func<object> _topActivity;
+        static IUserDialogs _instance;
 
-        public static IUserDialogs Instance { get; set; } = new ScreenUserDialogs();
+        // Refused until Init has run, as the library does on Android.
+        public static IUserDialogs Instance => _instance ?? throw new ArgumentException("[Acr.UserDialogs] In android, you must call UserDialogs.Init from your first activity or your application");
 
         // The platform hands over how to find the activity dialogs are shown on; the screen stand-in needs no more.
-        public static void Init(Func<object> topActivityFunc) { _topActivity = topActivityFunc; }
+        public static void Init(Func<object> topActivityFunc) { _instance = new ScreenUserDialogs(); }
     }
 
     class ScreenUserDialogs : IUserDialogs
     {
-        bool _loading;
+        static bool _loading; // the screen has one busy indicator, whichever instance shows it
 
         static bool IsCancel(string answer) => string.Equals(answer?.Trim(), "cancel", StringComparison.OrdinalIgnoreCase);
 

@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.Util;
+using Android.Views;
 using AndroidX.ViewPager.Widget;
 
 namespace Galravex.Droid.Views.CustomControl
@@ -17,5 +18,10 @@ namespace Galravex.Droid.Views.CustomControl
         public NonSwipeableViewPager(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
+
+        // A swipe neither starts a drag nor turns the page.
+        public override bool OnInterceptTouchEvent(MotionEvent ev) => false;
+
+        public override bool OnTouchEvent(MotionEvent e) => false;
     }
 }

@@ -640,6 +640,16 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 		}
 
 		static IntPtr id_startAutoScroll_Z;
+		[Register ("startAutoScroll", "(Z)V", "GetStartAutoScroll_ZHandler")]
+		public virtual void StartAutoScroll (bool p0)
+		{
+			if (id_startAutoScroll_Z == IntPtr.Zero)
+				id_startAutoScroll_Z = JNIEnv.GetMethodID (class_ref, "startAutoScroll", "(Z)V");
+			if (GetType () == ThresholdType)
+				JNIEnv.CallVoidMethod (Handle, id_startAutoScroll_Z, new JValue (p0));
+			else
+				JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "startAutoScroll", "(Z)V"), new JValue (p0));
+		}
 
 		// StopAutoScroll
 

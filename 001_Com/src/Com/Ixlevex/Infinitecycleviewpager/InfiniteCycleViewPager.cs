@@ -750,6 +750,21 @@ namespace Com.Ixlevex.Infinitecycleviewpager {
 #pragma warning restore 0169
 
         static IntPtr id_startAutoScroll_Z;
+        // Metadata.xml XPath method reference: path="/api/package[@name='com.ixlevex.infinitecycleviewpager']/class[@name='VerticalInfiniteCycleViewPager']/method[@name='startAutoScroll' and count(parameter)=1 and parameter[1][@type='boolean']]"
+        [Register ("startAutoScroll", "(Z)V", "GetStartAutoScroll_ZHandler")]
+        public virtual unsafe void StartAutoScroll (bool p0)
+        {
+            if (id_startAutoScroll_Z == IntPtr.Zero)
+                id_startAutoScroll_Z = JNIEnv.GetMethodID (class_ref, "startAutoScroll", "(Z)V");
+            try {
+
+                if (GetType () == ThresholdType)
+                    JNIEnv.CallVoidMethod  (Handle, id_startAutoScroll_Z, new JValue (p0));
+                else
+                    JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "startAutoScroll", "(Z)V"), new JValue (p0));
+            } finally {
+            }
+        }
         static Delegate cb_stopAutoScroll;
 #pragma warning disable 0169
         static Delegate GetStopAutoScrollHandler ()
