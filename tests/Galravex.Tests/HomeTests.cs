@@ -57,6 +57,7 @@ namespace Galravex.Tests
                 var now = DateTime.Now;
                 var expected = run.State.Seed.deals.Where(d => d.campusId == 1 && d.Start <= now && now <= d.End)
                     .OrderBy(d => Math.Pow(d.latitude - 40, 2) + Math.Pow((d.longitude + 83) * Math.Cos(40 * Math.PI / 180), 2)).ToList();
+                AppRun.Until(() => Texts(run.Screen, "txtDealTitle").Count == expected.Count, "the deals show"); // a busy phone may settle before they load
                 var screen = run.Screen;
                 Assert.Equal(expected.Select(d => d.title), Texts(screen, "txtDealTitle"));
                 Assert.Equal(expected.Select(d => Shown(d.Start) + " - " + Shown(d.End)), Texts(screen, "txtDealDates"));
