@@ -60,7 +60,12 @@ namespace Galravex.Tests
             Settle();
         }
 
-        public void Settle() => Assert.True(Phone.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
+        // As the phone's console does, it first lets work begun off the UI thread (a request being set up) reach it.
+        public void Settle()
+        {
+            System.Threading.Thread.Sleep(100);
+            Assert.True(Phone.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
+        }
 
         public object ViewModel => Phone.ShownViewModel;
 

@@ -190,8 +190,8 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 OnShown<LoginViewModel>(run, vm => vm.LogInBySocialMedia("fb-3001", "Finn Fox", "finn@example.edu", "05/06/2002"));
-                Assert.Equal(("fb-3001", "2002-05-06"), (Member(run, "finn@example.edu").facebookUId, Member(run, "finn@example.edu").birthdate));
                 run.Showing<UserDetailSetupViewModel>();
+                Assert.Equal(("fb-3001", "2002-05-06"), (Member(run, "finn@example.edu").facebookUId, Member(run, "finn@example.edu").birthdate));
             }
             using (var run = new AppRun())
             {
@@ -208,8 +208,8 @@ namespace Galravex.Tests
             using (var run = new AppRun())
             {
                 OnShown<LoginViewModel>(run, vm => vm.LogInByAppleSignIn(new AppleUser { UserIdentifier = "apple-3001", Email = "ada@example.edu", FullName = "Ada Apple", IdentityToken = "jwt" }, null));
-                Assert.Equal("apple-3001", Member(run, "ada@example.edu").appleUserIdentifire);
                 run.Showing<UserDetailSetupViewModel>();
+                Assert.Equal("apple-3001", Member(run, "ada@example.edu").appleUserIdentifire);
             }
         }
     }
