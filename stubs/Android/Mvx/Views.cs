@@ -1,7 +1,7 @@
 // Stand-in for the Android side of MvvmCross: the AppCompat activity and support fragment bases that hold a
-// view model (and run its lifecycle as MvvmCross does), the RecyclerView parts, the Android setup and splash screen, the
-// view presenter (XViewModel -> XView activity; a view model without a view is shown as it is), the
-// main-thread dispatcher and the current top activity.
+// view model (and run its lifecycle as MvvmCross does), the RecyclerView parts, the Android setup and splash
+// screen, the view presenter (XViewModel -> XView activity; a view model without a view is shown as it is),
+// the main-thread dispatcher and the current top activity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
