@@ -257,6 +257,8 @@ namespace Galravex.Droid
                 ContactModel contactModel = new ContactModel();
                 contactModel.id = cursor.GetString(cursor.GetColumnIndex(BaseColumns.Id));
                 string tname = cursor.GetString(cursor.GetColumnIndex(GroupsColumns.Title));
+                if (tname == null)
+                    continue;
                
                     if (tname.Contains("Group:"))
                     {
@@ -461,8 +463,7 @@ namespace Galravex.Droid
                         // Can be null in case that there is no default, then the user would be able to choose
                         // any app that support this intent.
 
-                        shareIntent.SetType("image/png");
-                        shareIntent.SetData(Android.Net.Uri.Parse("sms:" + numbers));
+                        shareIntent.SetDataAndType(Android.Net.Uri.Parse("sms:" + numbers), "image/png");
                         shareIntent.PutExtra(Telephony.TextBasedSmsColumns.Address, numbers);
                         string msg = "Check Out \"" + ViewModel.Deal.Title + "\" in \"" + CyveTix.App.User.CampusName + "\"!";
                         msg = msg + " (" + ViewModel.Deal.ShareURL + ")";
@@ -476,7 +477,7 @@ namespace Galravex.Droid
                             {
                                 System.Console.WriteLine("Test Succcess___________________________________________");
                             }
-                            shareIntent.PutExtra(Intent.ExtraStream, file);
+                            shareIntent.PutExtra(Intent.ExtraStream, fileUri);
                         }
                         if (defaultSmsPackageName != null)
                         {
@@ -499,7 +500,7 @@ namespace Galravex.Droid
                             {
                                 System.Console.WriteLine("Test Succcess___________________________________________");
                             }
-                            sendIntent.PutExtra(Intent.ExtraStream, file);
+                            sendIntent.PutExtra(Intent.ExtraStream, Android.Net.Uri.FromFile(file));
                         }
                         StartActivityForResult(sendIntent, 99);
                     }

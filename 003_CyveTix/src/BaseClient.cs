@@ -36,7 +36,7 @@ namespace CyveTix
             _restClient = new RestClient(BaseWebServiceURL) { HttpClientFactory = new ModernHttpClientFactory(), IgnoreResponseStatusCode = true };
         }
 
-        public async Task<T> ExecuteGet<T>(RestRequest request, bool isTokenToBeSent = true) where T : new()
+        public async Task<T> ExecuteGet<T>(RestRequest request, bool isTokenToBeSent = true, bool isRequestRepeated = false) where T : new()
         {
             #region LogToFile -> FilerHelp.txt
 
@@ -108,14 +108,14 @@ namespace CyveTix
 
                 #endregion
 
-                if (await TryToRefreshTokenIfPossible())
+                if (!isRequestRepeated && await TryToRefreshTokenIfPossible())
                 {
                     if (isTokenToBeSent)
                     {
                         request.AddOrUpdateParameter("Authorization", "Bearer " + CrossSecureStorage.Current.GetValue("Token"), RestSharp.Portable.ParameterType.HttpHeader);
                     }
 
-                    return await ExecuteGet<T>(request, false);
+                    return await ExecuteGet<T>(request, false, true);
                 }
             }
 
@@ -232,7 +232,7 @@ namespace CyveTix
                     if (isTokenToBeSent)
                     {
                         Settings.IsTokenRefreshed = false;
-                        if (await TryToRefreshTokenIfPossible())
+                        if (!isRequestRepeated && await TryToRefreshTokenIfPossible())
                         {
                             request.AddOrUpdateParameter("Authorization", "Bearer " + CrossSecureStorage.Current.GetValue("Token"), RestSharp.Portable.ParameterType.HttpHeader);
                             var repeated = await ExecutePost<T>(request, isTokenToBeSent, true);

@@ -181,7 +181,9 @@ namespace CyveTix
         {
             using (var client = new HttpClient())
             {
-                var content = await client.GetByteArrayAsync(url);
+                byte[] content;
+                try { content = await client.GetByteArrayAsync(url); }
+                catch (HttpRequestException) { return; } // the caller finds no file
                 Directory.CreateDirectory(directory);
                 File.WriteAllBytes(Path.Combine(directory, fileName), content);
             }

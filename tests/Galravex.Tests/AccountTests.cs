@@ -230,6 +230,19 @@ namespace Galravex.Tests
         }
 
         [Fact]
+        public void ATokenRefusedAfterARefreshIsTriedOnceThenSignsOut()
+        {
+            using (var run = new AppRun())
+            {
+                run.SignIn("sam@example.edu");
+                Drawer(run, 0);
+                lock (run.State) { run.State.TokenLifetime = TimeSpan.Zero; run.State.Tokens.Clear(); }
+                run.Run("SaveUser");
+                Assert.True(Settings.IsCurrentUserInActive);
+            }
+        }
+
+        [Fact]
         public void DeactivatedAccountIsSignedOutAtTheNextView()
         {
             using (var run = new AppRun())

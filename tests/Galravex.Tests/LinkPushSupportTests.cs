@@ -48,6 +48,18 @@ namespace Galravex.Tests
         }
 
         [Fact]
+        public void ASingleSharedDealIsOpenedBeforeItIsAskedAbout()
+        {
+            using (var run = new AppRun())
+            {
+                run.State.Members.First(m => m.email == "bob@example.edu").ShareUrls.Add(Link1);
+                run.SignIn("bob@example.edu");
+                Assert.Equal("Like \"2 for 1 Burritos\" ?", run.Dialog().Message);
+                Assert.Equal("2 for 1 Burritos", run.Showing<DealDetailViewModel>().Deal.Title);
+            }
+        }
+
+        [Fact]
         public void ALinkToADealNotListedIsFetchedAndALinkToNoDealGetsTheServersError()
         {
             using (var run = new AppRun())
@@ -59,8 +71,8 @@ namespace Galravex.Tests
                 run.Answer("cancel");
                 Assert.Equal("The deal could not be found.", run.Dialog().Message); // after the badge-won pause
                 run.Answer("ok");
-                Assert.StartsWith("Something went wrong", run.Dialog().Message); // GetDealDetail's own alert follows BaseClient's
-                run.Answer("ok");
+                run.Settle();
+                Assert.Null(StandIn.Screen.Current); // the server's message is the only alert
                 Assert.Equal("receiver_id=1,acceptance=1,url=https://www.shopapp.example/riverside/deal/7", Notes(run, "savedealshareinfo"));
                 Assert.Equal(new[] { 7 }, run.State.AllBadges.Select(b => b.DealId));
             }

@@ -65,6 +65,7 @@ namespace Galravex.Tests
                 run.Tap("btnDone");
                 var sms = run.Screen;
                 Assert.Contains("data=sms:15550101,15550102", sms);
+                Assert.Contains("extra android.intent.extra.STREAM=content://", sms);
                 Assert.Contains("extra sms_body=\"Check Out \"Free Coffee with any Pastry\" in \"North State - Main Campus\"!", sms);
 
                 Phone.Back();
@@ -127,6 +128,7 @@ namespace Galravex.Tests
                 run.SignIn("sam@example.edu");
                 run.Tap("tabs", 1);
                 Assert.Equal(new[] { "Redeem", "Redeem" }, Texts(run.Screen, "btnAddFriend"));
+                Assert.True(run.Showing<HomeViewModel>().TabList.OfType<MyBadgesListViewModel>().Single().IsBadgeCountGreaterThanZero);
 
                 run.Tap("btnAddFriend", 0);
                 Assert.Contains("Are you in the store", run.Dialog().Message);
@@ -154,6 +156,7 @@ namespace Galravex.Tests
                 run.SignIn("sam@example.edu");
                 run.Tap("tabs", 2);
                 Assert.Equal(new[] { "Redeemed", "Redeemed" }, Texts(run.Screen, "btnAddFriend"));
+                Assert.True(run.Showing<HomeViewModel>().TabList.OfType<MyBedgeHistoryListViewModel>().Single().IsBadgeCountGreaterThanZero);
                 Assert.Contains("[selected]  \"History\"  #txtCount \"2\"", run.Screen);
             }
         }

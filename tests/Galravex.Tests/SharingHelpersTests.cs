@@ -55,6 +55,13 @@ namespace Galravex.Tests
                 run.State.FindDeal(2).banner = run.Server.Urls.First() + "/img/deal2.png";
                 var vm = OpenDeal(run);
                 var helper = Phone.Invoke(() => new ShareDialogHelper(Phone.Foreground, vm));
+                var banner = vm.Deal.BannerImageURL;
+                vm.Deal.BannerImageURL = banner.Replace("/img/", "/missing/"); // a failed download ends the busy indicator
+                Phone.Invoke(() => helper.PostInstStatusUpdateAsync()).Wait();
+                run.Settle();
+                Assert.EndsWith("[busy] done", run.Shown);
+                Assert.DoesNotContain("com.instagram.share.ADD_TO_STORY", run.Screen);
+                vm.Deal.BannerImageURL = banner;
                 Phone.Invoke(() => helper.PostInstStatusUpdateAsync()).Wait();
                 run.Settle();
 
@@ -102,6 +109,7 @@ namespace Galravex.Tests
             try { wrong = RSCrypto.DecryptAes(secret, "other"); }
             catch (System.Security.Cryptography.CryptographicException) { wrong = null; }
             Assert.NotEqual("token 123 é", wrong);
+            Assert.NotEqual(secret, RSCrypto.EncryptAes("token 123 é"));
         }
 
         [Fact]
@@ -114,7 +122,7 @@ namespace Galravex.Tests
             Assert.Equal(new object[] { ViewStates.Visible, ViewStates.Invisible }, new[] { true, false }.Select(b => Conv(new BoolHiddenConverter(), b)));
             Assert.Equal(new object[] { ViewStates.Invisible, ViewStates.Visible }, new[] { true, false }.Select(b => Conv(new InverseBoolHiddenConverter(), b)));
             Assert.Equal(new object[] { ViewStates.Visible, ViewStates.Gone, ViewStates.Gone }, new object[] { "a", "", null }.Select(v => Conv(new NullToVisiblityConverter(), v)));
-            Assert.Equal(new object[] { MvxVisibility.Visible, MvxVisibility.Collapsed }, new[] { true, false }.Select(b => Conv(new InverseVisibilityValueConverter(), b)));
+            Assert.Equal(new object[] { MvxVisibility.Collapsed, MvxVisibility.Visible }, new[] { true, false }.Select(b => Conv(new InverseVisibilityValueConverter(), b)));
         }
 
         [Fact]

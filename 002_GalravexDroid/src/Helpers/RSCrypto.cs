@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text;
 using PCLCrypto;
 using CyveTix;
@@ -22,20 +23,23 @@ namespace Galravex.Droid.Helpers
 
 		public static byte[] EncryptAes(string data, string password = _password)
 		{
-			var derivedKey = CreateDerivedKey(password, Encoding.UTF8.GetBytes(_cryptoSalt));
+			// A random salt and IV for each value, kept in front of the cipher text for DecryptAes.
+			var salt = CreateSalt(16);
+			var iv = CreateSalt(16);
+			var derivedKey = CreateDerivedKey(password, salt);
 			var algorithm = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7);
 			var key = algorithm.CreateSymmetricKey(derivedKey);
-			var rawBytes = WinRTCrypto.CryptographicEngine.Encrypt(key, Encoding.UTF8.GetBytes(data));
+			var rawBytes = WinRTCrypto.CryptographicEngine.Encrypt(key, Encoding.UTF8.GetBytes(data), iv);
 
-			return rawBytes;
+			return salt.Concat(iv).Concat(rawBytes).ToArray();
 		}
 
 		public static string DecryptAes(byte[] data, string password = _password)
 		{
-			var derivedKey = CreateDerivedKey(password, Encoding.UTF8.GetBytes(_cryptoSalt));
+			var derivedKey = CreateDerivedKey(password, data.Take(16).ToArray());
 			var algorithm = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7);
 			var key = algorithm.CreateSymmetricKey(derivedKey);
-			var rawBytes = WinRTCrypto.CryptographicEngine.Decrypt(key, data);
+			var rawBytes = WinRTCrypto.CryptographicEngine.Decrypt(key, data.Skip(32).ToArray(), data.Skip(16).Take(16).ToArray());
 
 			return Encoding.UTF8.GetString(rawBytes, 0, rawBytes.Length);
 		}

@@ -173,6 +173,7 @@ namespace Galravex.Droid.Helpers
                 App.StartIndicator("");
                 var appDirectory = RSCommonUtility.CreateAndGetApplicationDataDirectoryPath();
                 await rSCommonUtility.GetContentFromPath(dealDetailViewModel.Deal.BannerImageURL, appDirectory, dealDetailViewModel.Deal.id.ToString() + ".png");
+                App.StopIndicator();
                 var filePath = System.IO.Path.Combine(appDirectory, dealDetailViewModel.Deal.id.ToString() + ".png");
                 if (System.IO.File.Exists(filePath))
                 {

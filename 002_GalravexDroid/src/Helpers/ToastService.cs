@@ -35,6 +35,10 @@ namespace Galravex.Droid.Helpers
 					toast.View = view;
 					toast.Show();
 				}
+				else
+				{
+					Toast.MakeText(Application.Context, msg, ToastLength.Long).Show();
+				}
 			}
 		}
 	}

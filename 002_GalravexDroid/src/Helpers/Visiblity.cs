@@ -80,7 +80,7 @@ namespace Galravex.Droid.Helpers
     {
         protected override MvxVisibility Convert(bool value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (!value) ? MvxVisibility.Collapsed : MvxVisibility.Visible;
+            return value ? MvxVisibility.Collapsed : MvxVisibility.Visible;
         }
 
     }

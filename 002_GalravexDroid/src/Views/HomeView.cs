@@ -204,22 +204,22 @@ namespace Galravex.Droid.Views
             FacebookSdk.SdkInitialize(this.ApplicationContext);
             shareDialog = new ShareDialog(this);
             callbackManager = CallbackManagerFactory.Create();
-            // The success handler does nothing; cancel and error both log to the console and then
-            // show an alert, error with the SDK's message.
+            // Success shows an alert; cancel and error both log to the console, and error then
+            // shows an alert with the SDK's message.
             shareCallback = new FacebookCallback<Xamarin.Facebook.Share.SharerResult>
             {
                 HandleSuccess = shareResult =>
                 {
+                    ShowAlert(GetString(Resource.String.success), GetString(Resource.String.successfully_shared));
                 },
                 HandleCancel = () =>
                 {
                     System.Console.WriteLine("ShareFacebook: Canceled");
-                    ShowAlert(GetString(Resource.String.success), GetString(Resource.String.successfully_shared));
                 },
                 HandleError = shareError =>
                 {
                     System.Console.WriteLine("ShareFacebook: Error: {0}", shareError);
-                    ShowAlert(GetString(Resource.String.success), shareError.Message);
+                    ShowAlert(RSCommonUtility.GetLocalizedString("Common_Error_Title"), shareError.Message);
                 }
             };
 
@@ -320,7 +320,7 @@ namespace Galravex.Droid.Views
 
             var dialog = builder.SetTitle(title)
                    .SetMessage(msg)
-                   .SetPositiveButton(buttonText, (s2, e2) => { });
+                   .SetPositiveButton(buttonText ?? RSCommonUtility.GetLocalizedString("Common_Error_OkBtn"), (s2, e2) => { });
 
             dialog.Show();
         }
@@ -624,7 +624,7 @@ namespace Galravex.Droid.Views
         // model so the header shows the current user's name and email.
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (_drawerToggle.OnOptionsItemSelected(item))
+            if (_drawerToggle != null && _drawerToggle.OnOptionsItemSelected(item))
             {
                 if (_drawerListView != null)
                 {

@@ -10,7 +10,7 @@ using CyveTix.Models;
 
 namespace CyveTix.Model
 {
-    public class PhoneBookContact
+    public class PhoneBookContact : INotifyPropertyChanged
     {
         #region Public Property Methods
         public event PropertyChangedEventHandler PropertyChanged;

@@ -12,7 +12,7 @@ using Newtonsoft.Json;
 
 namespace CyveTix.Model
 {
-    public class User 
+    public class User : INotifyPropertyChanged
     {
         #region Public Property Methods
 

@@ -172,7 +172,7 @@ namespace CyveTix.Services
                 var root = await client.ExecutePost<RootObject>(request, true, false);
 
                
-                return root.deal;
+                return root?.deal;
             }
             catch (System.Net.WebException ex)
             {

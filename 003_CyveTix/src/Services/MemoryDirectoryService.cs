@@ -49,7 +49,12 @@ namespace CyveTix.Services
         public IList<T> SearchAsync(Filter filter, int sizeLimit, CancellationToken cancellationToken, string sortingKey = null)
         {            
             SortingKey = sortingKey;
-            return Search(filter).ToList();
+            var found = Search(filter);
+            if (SortingKey != null && !(filter is OrFilter))
+            {
+                found = found.OrderBy(record => record.GetType().GetProperty(SortingKey).GetValue(record, null));
+            }
+            return found.Take(sizeLimit).ToList();
         }
 
         /// <summary>

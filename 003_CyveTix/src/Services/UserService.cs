@@ -689,7 +689,7 @@ namespace CyveTix.Services
 				apiRestRequest.AddParameter("api-version", "2", ParameterType.QueryString);
 				var obj = new BaseClient();
 				var userData = await obj.ExecutePost<RSSuccess>(apiRestRequest, isTokenToBeSent: true, isRequestRepeated: false);
-				if (userData.status.Equals("success"))
+				if (userData?.status == "success")
 				{
 					Mvx.IoCProvider.Resolve<IMvxLog>().Trace("Notificationservice called Opened successfully");
                     LogToFileHelper.SaveLogData("Notificationservice called Opened successfully", true);
@@ -727,7 +727,7 @@ namespace CyveTix.Services
             var fileStore = Mvx.IoCProvider.Resolve<IMvxFileStore>();
             if (fileStore.Exists(filepath))
             {
-                var streamContent = fileStore.OpenRead(filepath);
+                using var streamContent = fileStore.OpenRead(filepath);
                 try
                 {
                     var content = new StreamContent(streamContent);
@@ -738,17 +738,17 @@ namespace CyveTix.Services
                     };
                     content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("text/plain");
                     Uri uri = new Uri(string.Format(baseUrl));
-                    HttpClient client = new HttpClient(new ModernHttpClient.NativeMessageHandler())
+                    using HttpClient client = new HttpClient(new ModernHttpClient.NativeMessageHandler())
                     {
                         BaseAddress = uri
                     };
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", CrossSecureStorage.Current.GetValue("Token"));
 
                     client.DefaultRequestHeaders.Add("api-version", "2");
-					var multipartformdata = new MultipartFormDataContent();
+					using var multipartformdata = new MultipartFormDataContent();
 					multipartformdata.Add(content);
 
-                    HttpResponseMessage res = client.PostAsync("/api/uploadlogfile", multipartformdata).Result;
+                    using HttpResponseMessage res = await client.PostAsync("/api/uploadlogfile", multipartformdata);
                     if (res.IsSuccessStatusCode)
                     {
                         RSCommonUtility.DisplayAlert(RSCommonUtility.GetLocalizedString("Support_Thank_you_Message"), RSCommonUtility.GetLocalizedString("Common_Success_Title"), RSCommonUtility.GetLocalizedString("Common_Error_OkBtn"));
@@ -762,6 +762,7 @@ namespace CyveTix.Services
                 catch (Exception ex)
                 {
                     string exceptionMsg = ex.Message;
+                    RSCommonUtility.DisplayAlert(RSCommonUtility.GetLocalizedString("CommonService_Error_Message"), RSCommonUtility.GetLocalizedString("Common_Error_Title"), RSCommonUtility.GetLocalizedString("Common_Error_OkBtn"));
                 }
             }
             else {
@@ -788,7 +789,8 @@ namespace CyveTix.Services
                 var obj = new BaseClient();
                 ResendVerificationEmailResponseModel userData = await obj.ExecutePost<ResendVerificationEmailResponseModel>(apiRestRequest, isTokenToBeSent: true, isRequestRepeated: false);
                 App.StopIndicator();
-                RSCommonUtility.DisplayAlert(userData.message, RSCommonUtility.GetLocalizedString("Common_Success_Title"), RSCommonUtility.GetLocalizedString("Common_Error_OkBtn"));
+                if (userData != null)
+                    RSCommonUtility.DisplayAlert(userData.message, RSCommonUtility.GetLocalizedString("Common_Success_Title"), RSCommonUtility.GetLocalizedString("Common_Error_OkBtn"));
 
             }
             catch (WebException ex)
@@ -803,6 +805,7 @@ namespace CyveTix.Services
             }
             finally
             {
+                App.StopIndicator();
                 Mvx.IoCProvider.Resolve<IMvxLog>().Trace("Resend-verification-email service ended");
             }
             LogToFileHelper.SaveLogData("***** Resend-verification-email  Service Ended *****", true);

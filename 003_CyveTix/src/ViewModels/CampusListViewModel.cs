@@ -237,6 +237,11 @@ namespace CyveTix.ViewModels
 
                         RSCommonUtility.SerializeModelOnDisk(currentUser, Constants.CachedLoginViewModelPath());
                     }
+                    else
+                    {
+                        App.StopIndicator();
+                        return;
+                    }
 
                     if (IsFromPrivacy) {
                         App.StopIndicator();

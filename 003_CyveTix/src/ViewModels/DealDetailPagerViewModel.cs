@@ -345,6 +345,7 @@ namespace CyveTix.ViewModels
             catch (Exception ex)
             {
                 isTaskExecutionStarted = false;
+                App.StopIndicator();
                 LogToFileHelper?.SaveLogData("GetDailyDeals: Ended" + ex.Message.ToString(), true);
             }
         }
@@ -396,7 +397,7 @@ namespace CyveTix.ViewModels
                     var mMessage = new BadgeUpdateMessage(this, App.User.RedeemPendingBadgeCount, response.badgeId.HasValue, deal,true);
                     mMvxMessenger.Publish(mMessage);
 
-                    var badgeOnMessage = new BadgeOnShareDeal(this, response.badgeId.Value);
+                    var badgeOnMessage = new BadgeOnShareDeal(this, response.badgeId ?? 0);
                     mMvxMessenger.Publish(badgeOnMessage);
                 }
             }
@@ -425,7 +426,7 @@ namespace CyveTix.ViewModels
             var oneSignalService = Mvx.IoCProvider.Resolve<IOneSignalService>();
             List<string> shareURLList = shareURLsCommaSeparated.Split(',').ToList();
             var index = 0;
-            if (shareURLList.Count() > 1)
+            if (shareURLList.Count() > 0)
             {
                 var uri = new Uri(shareURLList[index]);
                 var path = uri.AbsolutePath;
@@ -438,6 +439,7 @@ namespace CyveTix.ViewModels
 
             foreach (var shareURL in shareURLList)
             {
+            index++;
             try
             {
                 var uri = new Uri(shareURL);
@@ -501,7 +503,6 @@ namespace CyveTix.ViewModels
 
                 App.StopIndicator();
                 
-                index++;
                 if(index < shareURLList.Count())
                 {
                     if (!result && ShowBadgeWon)

@@ -179,7 +179,7 @@ namespace CyveTix.ViewModels
                     var Messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
                     BadgeUpdateMessage msg = new BadgeUpdateMessage(this, App.User.RedeemPendingBadgeCount, response.badgeId.HasValue, deal, true);
                     Messenger.Publish(msg);
-                    BadgeOnShareDeal btmsg = new BadgeOnShareDeal(this, response.badgeId.Value);
+                    BadgeOnShareDeal btmsg = new BadgeOnShareDeal(this, response.badgeId ?? 0);
                     Messenger.Publish(btmsg);
                 }
             }

@@ -48,6 +48,7 @@ namespace CyveTix.ViewModels
             set
             {
                 IsBadgeCountGreaterThanZero = value.Count > 0 ? true : false;
+                value.CollectionChanged += (sender, e) => IsBadgeCountGreaterThanZero = Badges.Count > 0;
                 SetProperty(ref _badges, value);
             }
         }

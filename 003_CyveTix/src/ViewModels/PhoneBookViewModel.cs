@@ -355,7 +355,7 @@ namespace CyveTix.ViewModels
                             rs.badgeId != null, Deal, false);
                         phonebookeligibilitymessenger.Publish(phonebookeligibilitymessage);
 
-                        var badgeOnShareMessage = new BadgeOnShareDeal(this, rs.badgeId.Value);
+                        var badgeOnShareMessage = new BadgeOnShareDeal(this, rs.badgeId ?? 0);
                         phonebookeligibilitymessenger.Publish(badgeOnShareMessage);
 
                     }
@@ -413,7 +413,7 @@ namespace CyveTix.ViewModels
 
                 var searchRes = await ((Task.Run(() =>
                         _services.SearchAsync(_search.Filter, 200, cancellationToken, "Name"))));
-                foreach (PhoneBookContact contact in SearchResult.Where(contact => contact.IsAdHocContact == true).Where(contact => (Regex.Replace(contact.PhoneOrEmailValue, "[^0-9]+", "")).Contains(_search.SearchTerm)).ToList())
+                foreach (PhoneBookContact contact in DerivedContacts.Where(contact => contact.IsAdHocContact == true).Where(contact => (Regex.Replace(contact.PhoneOrEmailValue, "[^0-9]+", "")).Contains(_search.SearchTerm)).ToList())
                 {
 
                     searchRes.Add(contact);
@@ -518,7 +518,7 @@ namespace CyveTix.ViewModels
                         }
                         OnClearanceOfText();
 
-                        var message = new ScrollToIndexMessage(this, selectedIndex);
+                        var message = new ScrollToIndexMessage(this, SearchResult.IndexOf(item));
                         phonebookcontactmessage.Publish(message);
                         break;
                     }

@@ -27,6 +27,7 @@ namespace CyveTix.ViewModels
 			{
 				IsReferralCodeVisible = !User.HasReferralCode;
 			}
+            if (User != null)
             try
             {
                 
@@ -47,7 +48,7 @@ namespace CyveTix.ViewModels
                 User.birthdate = (DateTime.Now.AddYears(-18)).ToString("MM/dd/yyyy");
                 Mvx.IoCProvider.Resolve<IMvxLog>().Trace("Birthdate is in invalid format or null setting it to default");
             }
-			if (string.IsNullOrWhiteSpace(User.MobCode))
+			if (User != null && string.IsNullOrWhiteSpace(User.MobCode))
 			{
 				User.MobCode = "+1";
 			}

@@ -18,7 +18,7 @@ namespace CyveTix.ViewModels
         {
             var navigationParameter = Mvx.IoCProvider.Resolve<INavigationParameter>();
             User = null;
-            if (navigationParameter != null)
+            if (navigationParameter?.Parameter is User)
             {
                 User = (navigationParameter.Parameter as User);
                 if (User.birthdate == null)
