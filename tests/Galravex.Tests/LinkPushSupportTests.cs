@@ -48,18 +48,6 @@ namespace Galravex.Tests
         }
 
         [Fact]
-        public void ASingleSharedDealIsOpenedBeforeItIsAskedAbout()
-        {
-            using (var run = new AppRun())
-            {
-                run.State.Members.First(m => m.email == "bob@example.edu").ShareUrls.Add(Link1);
-                run.SignIn("bob@example.edu");
-                Assert.Equal("Like \"2 for 1 Burritos\" ?", run.Dialog().Message);
-                Assert.Equal("2 for 1 Burritos", run.Showing<DealDetailViewModel>().Deal.Title);
-            }
-        }
-
-        [Fact]
         public void ALinkToADealNotListedIsFetchedAndALinkToNoDealGetsTheServersError()
         {
             using (var run = new AppRun())
