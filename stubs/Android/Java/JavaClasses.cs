@@ -1,5 +1,5 @@
 // Stand-in for the Java classes behind the JNI layer: the Android/AndroidX view classes and the Java library
-// (.aar) that 001_Com binds, each with its supertypes and what a new instance starts with.
+// (.aar) that Com binds, each with its supertypes and what a new instance starts with.
 using System.Collections.Generic;
 
 namespace Android.Runtime
