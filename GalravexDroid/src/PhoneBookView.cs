@@ -449,7 +449,7 @@ namespace Galravex.Droid
                     string numbers = phone.TrimEnd(',');
 
                     var file = GetBitmapFromDrawable();
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
+                    if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Kitkat)
                     {
 
 

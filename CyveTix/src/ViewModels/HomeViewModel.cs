@@ -67,7 +67,7 @@ namespace CyveTix.ViewModels
         public HomeViewModel()
         {
 
-            User = (User) RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath());
+            User = RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath());
             LogToFileHelper = Mvx.IoCProvider.Resolve<IFileLogService>();
             messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
             if (User == null)
@@ -169,7 +169,7 @@ namespace CyveTix.ViewModels
                     {
                         App.User.TotBadgeCount = App.User.TotBadgeCount + 1;
                         App.User.RedeemPendingBadgeCount = App.User.RedeemPendingBadgeCount + 1;
-                        var cachedUser = (User)RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath());
+                        var cachedUser = RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath());
                         cachedUser.TotBadgeCount = App.User.TotBadgeCount;
                         cachedUser.RedeemPendingBadgeCount = App.User.RedeemPendingBadgeCount;
                         RSCommonUtility.SerializeModelOnDisk(cachedUser, Constants.CachedLoginViewModelPath());
@@ -248,7 +248,7 @@ namespace CyveTix.ViewModels
                 App.User.TotBadgeCount = response.total_badges;
                 App.User.RedeemPendingBadgeCount = response.RedeemPendingBadgesCount;
                 App.User.TotRedeemedBadgeCount = response.used_badges;
-                var cachedUser =(User) RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath());
+                var cachedUser = RSCommonUtility.DeserializedModelFromDisk<User>(Constants.CachedLoginViewModelPath());
                 cachedUser.TotBadgeCount = response.total_badges;
                 cachedUser.RedeemPendingBadgeCount = response.RedeemPendingBadgesCount;
                 cachedUser.TotRedeemedBadgeCount = response.used_badges;
