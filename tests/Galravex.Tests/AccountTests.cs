@@ -1,4 +1,4 @@
-// Jobs of issue 6: the walkthrough, the profile, the password, signing out, an expired token and a
+// The walkthrough, the profile, the password, signing out, an expired token and a
 // deactivated account.
 using System;
 using System.Linq;

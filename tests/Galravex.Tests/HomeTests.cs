@@ -1,4 +1,4 @@
-// Jobs 1-3 of issue 7: the home screen, the daily deals and the favourite deals.
+// The home screen, the daily deals and the favourite deals.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

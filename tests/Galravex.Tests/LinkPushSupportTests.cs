@@ -1,4 +1,4 @@
-// Jobs 8 to 11 of issue 7: deals shared with the member, opening by a link, a push notification, support.
+// Deals shared with the member, opening by a link, a push notification, support.
 using System.Linq;
 using Android.Content;
 using Android.Preferences;

@@ -1,4 +1,4 @@
-// Jobs of issue 6: completing the missing details, the privacy statement and the campus choice.
+// Completing the missing details, the privacy statement and the campus choice.
 using System.Linq;
 using CyveTix.Model;
 using CyveTix.ViewModels;

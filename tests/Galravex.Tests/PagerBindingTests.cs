@@ -1,4 +1,4 @@
-// Issue 8: the pager binding (001_Com) through the JNI stand-in's Java side.
+// The pager binding (Com) through the JNI stand-in's Java side.
 using Android.Runtime;
 using Com.Ixlevex.Infinitecycleviewpager;
 using Xunit;

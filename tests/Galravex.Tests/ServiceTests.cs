@@ -1,4 +1,4 @@
-// Jobs of issue 6: the forced update and the core's public calls that no view model makes here.
+// The forced update and the core's public calls that no view model makes here.
 using System;
 using System.Threading.Tasks;
 using CyveTix.Message;

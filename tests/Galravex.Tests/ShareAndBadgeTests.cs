@@ -1,4 +1,4 @@
-// Jobs 4-7 of issue 7: sharing a deal with contacts, the deal's map, my badges and the badge history.
+// Sharing a deal with contacts, the deal's map, my badges and the badge history.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

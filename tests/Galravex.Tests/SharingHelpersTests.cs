@@ -1,4 +1,4 @@
-// Jobs 12 to 14 of issue 7: the deal share dialog, the image zoom, and the helpers the app offers.
+// The deal share dialog, the image zoom, and the helpers the app offers.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

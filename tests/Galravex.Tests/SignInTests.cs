@@ -1,4 +1,4 @@
-// Jobs of issue 6: the start, signing in and signing up, forgotten password, Google, Facebook and Apple sign-in.
+// The start, signing in and signing up, forgotten password, Google, Facebook and Apple sign-in.
 using System;
 using System.Linq;
 using CyveTix.Model;
