@@ -629,9 +629,9 @@ namespace Galravex.Droid.Views
                 if (_drawerListView != null)
                 {
                     ///Dirty Work around fix for Drawer menu header not refreshing
-                    CustomDrawerAdapter test = (CustomDrawerAdapter)new CustomDrawerAdapter(this, Resource.Layout.list_item_drawer, GetItemsForNavigationDrawerMenu(ViewModel));
-                    _drawerListView.Adapter = test;
-                    test.NotifyDataSetChanged();
+                    CustomDrawerAdapter drawerAdapter = new CustomDrawerAdapter(this, Resource.Layout.list_item_drawer, GetItemsForNavigationDrawerMenu(ViewModel));
+                    _drawerListView.Adapter = drawerAdapter;
+                    drawerAdapter.NotifyDataSetChanged();
                 }
                 return true;
             }
